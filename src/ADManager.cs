@@ -22,6 +22,7 @@ public class ADManager : MonoBehaviour
     {
         // AddComponent runs each component's Awake at once on an active object, so their Instance
         // fields can be used right away.
+        gameObject.AddComponent<AdmobBannerAds>();
         gameObject.AddComponent<AdmobInterstitialAds>();
         gameObject.AddComponent<AdmobVideoAds>();
         gameObject.AddComponent<VungleAdManager>();

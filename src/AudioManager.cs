@@ -28,7 +28,7 @@ public class AudioManager : MonoBehaviour {
     public void Play(AudioType type, string name, bool loop) {
         // A muted channel returns before any source is touched, so a BGM that is already playing
         // keeps running.
-        if ((!gameManager.gameSaved.musicOn && type == AudioType.BGM) ||
+        if ((!gameManager.gameSaved.musicOn && type == AudioType.MUSIC) ||
             (!gameManager.gameSaved.soundEffectOn && type == AudioType.EFFECT)) {
             return;
         }
@@ -36,15 +36,15 @@ public class AudioManager : MonoBehaviour {
         // A volume of 0 skips the load entirely instead of playing silently.
         if (musicVolume == 0) { return; }
         // Asking for the BGM that is already playing does nothing, so the track is not restarted.
-        if (name == curMusicName && type == AudioType.BGM) { return; }
+        if (name == curMusicName && type == AudioType.MUSIC) { return; }
         string path = AudioClipName.AUDIO_PATH + name;
-        AudioSource audioSource = type == AudioType.BGM ? audioSourceMusic : audioSourceEffect;
+        AudioSource audioSource = type == AudioType.MUSIC ? audioSourceMusic : audioSourceEffect;
         audioSource.clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
         audioSource.volume = musicVolume / 100f;
         audioSource.pitch = 1;
         audioSource.loop = loop;
         audioSource.Play();
-        if (type == AudioType.BGM) {
+        if (type == AudioType.MUSIC) {
             curMusicName = name;
         }
     }
@@ -53,7 +53,7 @@ public class AudioManager : MonoBehaviour {
     /// 停止播放
     /// </summary>
     public void Stop(AudioType type, string name = "") {
-        AudioSource audioSource = type == AudioType.BGM ? audioSourceMusic : audioSourceEffect;
+        AudioSource audioSource = type == AudioType.MUSIC ? audioSourceMusic : audioSourceEffect;
         audioSource.clip = null;
         audioSource.Stop();
         // This is cleared even when only an effect is stopped, so the next Play of the current BGM

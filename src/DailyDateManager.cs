@@ -125,7 +125,7 @@ public class DailyDateManager : MonoBehaviour {
 	private void ReloadDailyState (DateTime _time) {
 		DayData itemDayData = DailyManager.Instance.GetDaySavedData (_time);
 		DailyManager.Instance.PlayButtonState (_time, itemDayData);
-		DayRewardmanager.Instance.ReloadSchedule (_time, itemDayData);
+		DailyRewardManager.Instance.ReloadSchedule (_time, itemDayData);
 	}
 
 	/// <summary>

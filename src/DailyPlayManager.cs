@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Video;
 using LitJson;
 
 public class DailyPlayManager : MonoBehaviour {

@@ -1,11 +1,18 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
 public class DailyRewardManager : MonoBehaviour {
 
+	public static DailyRewardManager Instance;
+
 	public Slider slider;
 
 	public Button boxButton;
+
+	void Awake () {
+		Instance = this;
+	}
 
 	// Use this for initialization
 	void Start () {
@@ -70,6 +77,13 @@ public class DailyRewardManager : MonoBehaviour {
 			string rewardProgress = string.Format ("<color=red>{0}/{1}</color>", dailySaved.starNumber, reward);
 			WindowManager.Instance.ShowTip(string.Format(LanguageManager.Instance.GetString ("daily_no_available"), rewardProgress, DailyConfig.GetBoxReward (index)));
 		}
+	}
+
+	/// <summary>
+	/// Reloads the progress bar. It counts the month's stars, so the selected day leaves it as is.
+	/// </summary>
+	public void ReloadSchedule (DateTime time, DayData dayData) {
+		SetSliderValue (DailyManager.Instance.dailySaved.starNumber / DailyConfig.GetBoxPositionCoin (4));
 	}
 
 	/// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using WSM;
 
 //冲刺送好礼
 public class Hours72AlertManager : MonoBehaviour

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
-using WSM;
 
 public class Hours72DataManager : MonoBehaviour
 {

@@ -567,27 +567,27 @@ public class PlayManager : MonoBehaviour
 			{
 				dictionary[this.levelData.themeId].finished = true;
 				WindowManager.Instance.OpenWindow(WindowName.win);
-				WinManager.Instance.ShowEffect(isAni: true);
+				WinManager.Instance.ShowEffect(isChapterFinished: true);
 				WinManager.Instance.ShowVideoUIAtIndexDouble(this.levelData.levelId);
-				WinManager.Instance.ShowSchedule(int.Parse(gameSaved.unfinishedLevelId) > int.Parse(this.levelData.levelId), isChangePack: true, 0, 0);
+				WinManager.Instance.ShowSchedule(int.Parse(gameSaved.unfinishedLevelId) > int.Parse(this.levelData.levelId), isChapterFinished: true, 0, 0);
 				UMengAnalyticesManager.Instance.SetUserLevel(int.Parse(this.levelData.themeName));
 			}
 			else
 			{
 				dictionary[this.levelData.themeId].finished = true;
 				WindowManager.Instance.OpenWindow(WindowName.win);
-				WinManager.Instance.ShowEffect(isAni: true);
+				WinManager.Instance.ShowEffect(isChapterFinished: true);
 				WinManager.Instance.ShowVideoUIAtIndexDouble(this.levelData.levelId);
-				WinManager.Instance.ShowSchedule(int.Parse(gameSaved.unfinishedLevelId) > int.Parse(this.levelData.levelId), isChangePack: true, 0, 0);
+				WinManager.Instance.ShowSchedule(int.Parse(gameSaved.unfinishedLevelId) > int.Parse(this.levelData.levelId), isChapterFinished: true, 0, 0);
 			}
 		}
 		else
 		{
 			nextLevelData = WordConfigManager.Instance.GetLevelData(this.levelData.themeId, (int.Parse(this.levelData.levelId) + 1).ToString());
 			WindowManager.Instance.OpenWindow(WindowName.win);
-			WinManager.Instance.ShowEffect(isAni: false);
+			WinManager.Instance.ShowEffect(isChapterFinished: false);
 			WinManager.Instance.ShowVideoUIAtIndexDouble(this.levelData.levelId);
-			WinManager.Instance.ShowSchedule(int.Parse(gameSaved.unfinishedLevelId) > int.Parse(this.levelData.levelId), isChangePack: false, this.levelData.index, dictionary[this.levelData.themeId].levelsData.Count);
+			WinManager.Instance.ShowSchedule(int.Parse(gameSaved.unfinishedLevelId) > int.Parse(this.levelData.levelId), isChapterFinished: false, this.levelData.index, dictionary[this.levelData.themeId].levelsData.Count);
 		}
 		if (gameSaved.superHintGuide && nextLevelData != null)
 		{
@@ -658,6 +658,7 @@ public class PlayManager : MonoBehaviour
 			base.transform.Find("PanelDecorate/Button72Hours").gameObject.SetActive(value: true);
 			base.transform.Find("PanelDecorate/ImageTime1").gameObject.SetActive(value: true);
 			base.transform.Find("PanelDecorate/ImageTime2").gameObject.SetActive(value: true);
+			count = 0;
 			ResetCountDown();
 			CancelInvoke("ResetCountDown");
 			// Cancels any earlier timer so repeated calls do not tick twice per second.
@@ -691,7 +692,6 @@ public class PlayManager : MonoBehaviour
 	private void ResetCountDown()
 	{
 		count++;
-		// count is never reset, so it keeps running across calls to Show72Hours.
 		if (count > totalCount)
 		{
 			CancelInvoke("ResetCountDown");

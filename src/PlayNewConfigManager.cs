@@ -21,7 +21,7 @@ public struct Answer
         this.x = _x;
         this.y = _y;
         // Any direction other than "A" is read as down.
-        this.direction = dir == "A" ? AnswerDirection.ACROSS : AnswerDirection.DOWN;
+        this.direction = dir == "A" ? AnswerDirection.left_right : AnswerDirection.top_bottom;
     }
 }
 

@@ -1,4 +1,3 @@
-using TreasureMadness;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -86,7 +86,7 @@ public class PlayNewWordManager : MonoBehaviour
             letterItem.GetComponent<Image>().color = new Color(255, 255, 255, 0);
             // The fade time depends on the frame time: at 60 fps, 20 frames is about 0.33 seconds.
             letterItem.GetComponent<Image>().DOFade(1f, 20*Time.deltaTime);
-            if (wordItem.answer.direction == EnumDirection.horizontal)
+            if (wordItem.answer.direction == AnswerDirection.left_right)
             {
                 // Tiles are laid from the left edge of the word object. Example: with letterLength
                 // 80 and space 8, tile 1 sits at 88 - width/2 + 40.

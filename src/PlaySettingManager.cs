@@ -3,13 +3,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
 
-public enum ComeFrom
-{
-    play,
-    daily,
-    playNew
-}
-
 /// <summary>
 /// Pause menu shown during play. Awake picks the screen it was opened from and relabels the pack
 /// button to match.

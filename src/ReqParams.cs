@@ -1,15 +1,5 @@
 using LitJson;
 
-/// <summary>
-/// Implementations return a JSON object whose keys map onto request parameters.
-/// </summary>
-public interface IReqParams
-{
-    /** 请求参数，JSON格式字符串 */
-    string GetParamsJson();
-}
-
-
 /** 参数模型 */
 public class ReqParams2Json : IReqParams
 {
