@@ -41,7 +41,7 @@ namespace GameServer
             {
                 SavedLevels.Clear();
                 Gifts.Clear();
-                lastUid = 100000;
+                lastUid = new Random().Next(100000, 900000);
             }
             string url = "http://127.0.0.1:" + port + "/";
             listener = new HttpListener();

@@ -32,6 +32,7 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             MobileAds.Shown.Add("banner");
+            Debug.Log("[Ads] banner shown");
         }
 
         public void Destroy()
@@ -72,6 +73,7 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             MobileAds.Shown.Add("interstitial");
+            Debug.Log("[Ads] interstitial shown");
             if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
             Host.NextFrame(() =>
             {
@@ -138,6 +140,7 @@ namespace GoogleMobileAds.Api
             bool reward = !MobileAds.CloseNextVideoBeforeReward;
             MobileAds.CloseNextVideoBeforeReward = false;
             MobileAds.Shown.Add("video");
+            Debug.Log("[Ads] video shown");
             if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
             if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
             Host.NextFrame(() =>

@@ -189,7 +189,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(All))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly && !engine) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (f.IsInitOnly) continue;
                     f.SetValue(to, MapValue(f.GetValue(from), map));

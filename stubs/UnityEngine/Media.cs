@@ -29,8 +29,8 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { isPlaying = true; Debug.Log("AudioSource " + name + ": play"); }
+        public void Stop() { isPlaying = false; Debug.Log("AudioSource " + name + ": stop"); }
         public void Pause() { isPlaying = false; }
     }
 
