@@ -685,7 +685,7 @@ public class PlayManager : MonoBehaviour
 		if (transform.gameObject.activeSelf)
 		{
 			base.transform.Find("PanelDecorate/ButtonPay/ImageRed").gameObject.SetActive(show);
-			LoginManager.Instance.ShowHours72LevelRed(show);
+			LoginManager.Instance.ShowHourd72PayRed(show);
 		}
 	}
 
