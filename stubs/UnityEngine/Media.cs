@@ -27,11 +27,9 @@ namespace UnityEngine
         public float volume = 1;
         public float pitch = 1;
         public bool loop;
-        public bool mute;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; Debug.Log("AudioSource " + name + ": play"); }
         public void Stop() { isPlaying = false; Debug.Log("AudioSource " + name + ": stop"); }
-        public void Pause() { isPlaying = false; }
     }
 
     public enum TextureFormat { RGB24, ARGB32, RGBA32 }
@@ -116,7 +114,6 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-        public void AddField(string fieldName, int value) { AddField(fieldName, value.ToString()); }
     }
 
     /// <summary>A GET, or a form POST, sent at once; the frame loop waits for it before the next frame.</summary>

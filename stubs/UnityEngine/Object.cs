@@ -34,8 +34,6 @@ namespace UnityEngine
         {
             if (obj != null) Host.destroyQueue.Add(obj);
         }
-        public static void Destroy(Object obj, float t) { Destroy(obj); }
-        public static void DestroyImmediate(Object obj) { Lifecycle.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -47,14 +45,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Transform parent) { return Lifecycle.Instantiate(original, parent); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Lifecycle.Instantiate(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Lifecycle.Instantiate(original, parent); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Lifecycle.Instantiate(original, null);
-            Transform t = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
-            t.localPosition = position;
-            t.localRotation = rotation;
-            return copy;
-        }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -104,9 +94,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
 
         public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -118,18 +105,6 @@ namespace UnityEngine
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject root in Host.roots.ToArray())
-            {
-                if (!root.activeInHierarchy) continue;
-                if (root.name == name) return root;
-                Transform t = root.transform.FindDeep(name);
-                if (t != null) return t.gameObject;
-            }
-            return null;
-        }
     }
 
     public class Component : Object
@@ -138,22 +113,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
-        public string tag { get; set; }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
         public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage(methodName, options); }
     }
 
@@ -206,12 +168,6 @@ namespace UnityEngine
             MethodInfo m = Lifecycle.FindMethod(GetType(), methodName);
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Host.coroutines) if (c.owner == this && c.stack.Contains(routine)) c.done = true;
-        }
-        public void StopCoroutine(string methodName) { StopAllCoroutines(); }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Host.coroutines) if (ReferenceEquals(c.owner, this)) c.done = true;
@@ -221,8 +177,5 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Host.invokes.RemoveAll(i => ReferenceEquals(i.target, this)); }
         public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Host.invokes.Any(i => ReferenceEquals(i.target, this) && i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

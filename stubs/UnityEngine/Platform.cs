@@ -95,13 +95,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) ? v : defaultValue;
         }
         public static void SetString(string key, string value) { Values[key] = value; Write(); }
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            string v;
-            return Values.TryGetValue(key, out v) ? int.Parse(v) : defaultValue;
-        }
-        public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
         public static void DeleteKey(string key) { Values.Remove(key); Write(); }
-        public static void Save() { }
     }
 }

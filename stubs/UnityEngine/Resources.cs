@@ -222,17 +222,9 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
 
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
-        private static string active;
         internal static string pending;
-
-        public static Scene GetActiveScene() { return new Scene { name = active }; }
 
         /// <summary>
         /// At the end of the frame, destroys every root not kept by DontDestroyOnLoad and builds
@@ -252,7 +244,6 @@ namespace UnityEngine.SceneManagement
             pending = null;
             foreach (GameObject root in Host.roots.ToArray())
                 if (!root.dontDestroy) Lifecycle.DestroyNow(root);
-            active = sceneName;
             string file = Path.Combine(Resources.root, "Views", sceneName + ".xml");
             List<GameObject> roots = ViewLoader.Build(XElement.Load(file).Elements("GameObject"));
             foreach (GameObject root in roots) Lifecycle.Place(root, null);
