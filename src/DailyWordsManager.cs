@@ -20,4 +20,8 @@ public class DailyWordsManager : MonoBehaviour
     {
         Instance = this;
     }
+
+    public void SpellTheWord(string ws)
+    {
+    }
 }

@@ -5,4 +5,10 @@ public class WordItem
 {
     public bool isReward;
     public bool finished;
+    public string word;
+    public bool isSpellSuccess;
+    /// <summary>
+    /// Letters shown from the start of the row, by hints or all of them once spelled.
+    /// </summary>
+    public int spellSuccessNumber;
 }
