@@ -192,6 +192,8 @@ namespace UnityEngine
                     if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (f.IsInitOnly) continue;
+                    // Unity does not serialize dictionaries: the copy keeps its own initialiser's.
+                    if (typeof(IDictionary).IsAssignableFrom(f.FieldType)) continue;
                     f.SetValue(to, MapValue(f.GetValue(from), map));
                 }
             }
