@@ -60,6 +60,11 @@ public class PlayNewWordsManager : MonoBehaviour {
     private bool isFinished;
     private float animTime;
     private bool hintEnabled = true;
+    /// <summary>
+    /// The win is opened once per level, also when a crossing or a hint completes the last word
+    /// inside another SpellTheWord call.
+    /// </summary>
+    private bool winShown;
 
     public void ShowTextAnimation() {
         // Cancel any pending removal first, so a quick second word keeps the shared text object
@@ -165,6 +170,7 @@ public class PlayNewWordsManager : MonoBehaviour {
         DeleteAllTextAnimation();
         xuanwoAnimation = false;
         hintEnabled = true;
+        winShown = false;
     }
 
     /// <summary>
@@ -354,7 +360,8 @@ public class PlayNewWordsManager : MonoBehaviour {
                 WindowManager.Instance.ShowTip(LanguageManager.Instance.GetString("already_found"));
             }
 
-            if (totalSpellSuccessNum == wordList.Count) {
+            if (totalSpellSuccessNum == wordList.Count && !winShown) {
+                winShown = true;
                 Debug.Log("拼写完成");
                 PlayNewPlayManager.Instance.DelayShowWinView();
                 hintEnabled = false;
