@@ -82,9 +82,10 @@ namespace UnityEngine
                 WakeTree(go);
                 return;
             }
-            foreach (Transform t in go.transform.SelfAndDescendants())
+            // Taken before any OnDisable runs: a child that one of them deactivates was active
+            // when the change began, so it is disabled too, as in Unity.
+            foreach (Transform t in go.transform.SelfAndDescendants().Where(t => ActiveBelow(t, go.transform)).ToList())
             {
-                if (!t.gameObject.active && t != go.transform) continue;
                 foreach (Component c in t.gameObject.components.ToArray())
                 {
                     Behaviour b = c as Behaviour;
@@ -93,6 +94,12 @@ namespace UnityEngine
                     if (b is MonoBehaviour) ((MonoBehaviour)b).StopAllCoroutines();
                 }
             }
+        }
+
+        private static bool ActiveBelow(Transform t, Transform top)
+        {
+            for (; t != top; t = t.parent) if (!t.gameObject.active) return false;
+            return true;
         }
 
         internal static void DestroyNow(Object obj)
