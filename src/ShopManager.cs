@@ -15,8 +15,8 @@ public class ShopManager : MonoBehaviour, IStoreListener
 
     public CoinManager coinManager;
 
-    private static IStoreController m_StoreController;
-    private static IExtensionProvider m_StoreExtensionProvider;
+    private IStoreController m_StoreController;
+    private IExtensionProvider m_StoreExtensionProvider;
 
     private List<ShopItem> shopItems = new List<ShopItem>();
     private List<ShopData> shopProducts = new List<ShopData>();
