@@ -65,3 +65,59 @@ public class ShopTests : GameTest
         Assert.Contains(Items + "product1/Recommend/ButtonBuy  [button disabled]", Host.Screen());
     }
 }
+
+public class MissionTests : GameTest
+{
+    private static float Y(string path) { return Host.Find(path).transform.localPosition.y; }
+
+    [Fact]
+    public void MissionsShowProgressFromPlayAndClaimPaysOnce()
+    {
+        Start();
+        MissionDataManager.Instance.finishedMission(MissionType.unlockLevels, 5);
+        MissionDataManager.Instance.finishedMission(MissionType.spellWords, 3);
+        Restart();
+        Assert.Contains("Canvas/Login/ButtonMission/ImageRed", Host.Screen());
+        Click("Canvas/Login/ButtonMission");
+        const string rows = "Canvas/Windows/Mission/Scroll/Content/";
+        Assert.Equal(0, Y(rows + "10101"));
+        Assert.Contains(rows + "10201/PanelSlider/TextSchedule  \"3/20\"", Host.Screen());
+
+        Click(rows + "10101/ButtonClaim");
+        string screen = Host.Screen();
+        Assert.Equal(20, Save.gold);
+        Assert.Contains(rows + "10101/ImageFinished", screen);
+        Assert.Contains(rows + "10102/PanelSlider/TextSchedule  \"5/20\"", screen);
+        Assert.Equal(0, Y(rows + "10102"));
+        Assert.True(Y(rows + "10101") > Y(rows + "11101"));
+        Assert.DoesNotContain("Canvas/Login/ButtonMission/ImageRed", screen);
+        Assert.DoesNotContain(rows + "10101/ButtonClaim", screen);
+        Assert.Equal(new[] { "10101" }, MissionDataManager.Instance.missionSaved.receivingData);
+    }
+
+    [Fact]
+    public void DailyTasksShowTodaysProgressClaimAndStartAgainOnANewDay()
+    {
+        Start();
+        DailyTaskDataManager.Instance.finishedDailyTask(DailyTaskType.unlockLevels, 3);
+        DailyTaskDataManager.Instance.finishedDailyTask(DailyTaskType.extraWords, 1);
+        Click("Canvas/Login/ButtonCoinSource");
+        Assert.Contains("Canvas/Windows/CoinSource/ButtonDailyTask/ImageRed", Host.Screen());
+        Click("Canvas/Windows/CoinSource/ButtonDailyTask");
+        const string rows = "Canvas/Windows/DailyTask/Scroll/Content/";
+        Assert.Equal(0, Y(rows + "20101"));
+        Assert.Contains(rows + "20501/PanelSlider/TextSchedule  \"1/3\"", Host.Screen());
+        Click(rows + "20101/ButtonClaim");
+        Assert.Equal(20, Save.gold);
+        Assert.Contains(rows + "20101/ImageFinished", Host.Screen());
+        Assert.False(DailyTaskDataManager.Instance.CheckDailyTask());
+
+        PlayerPrefs.SetString("saved_daily_task_day_key", System.DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"));
+        Restart();
+        Click("Canvas/Login/ButtonCoinSource");
+        Click("Canvas/Windows/CoinSource/ButtonDailyTask");
+        string screen = Host.Screen();
+        Assert.Contains(rows + "20101/PanelSlider/TextSchedule  \"0/3\"", screen);
+        Assert.Contains(rows + "20501/PanelSlider/TextSchedule  \"0/3\"", screen);
+    }
+}
