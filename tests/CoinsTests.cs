@@ -63,6 +63,7 @@ public class ShopTests : GameTest
         Assert.Equal(100, Save.skinPiece);
         Assert.Equal(6, Save.superHintInventory);
         Assert.Contains(Items + "product1/Recommend/ButtonBuy  [button disabled]", Host.Screen());
+        Assert.Empty(Host.exceptions);
     }
 }
 
@@ -93,6 +94,7 @@ public class MissionTests : GameTest
         Assert.DoesNotContain("Canvas/Login/ButtonMission/ImageRed", screen);
         Assert.DoesNotContain(rows + "10101/ButtonClaim", screen);
         Assert.Equal(new[] { "10101" }, MissionDataManager.Instance.missionSaved.receivingData);
+        Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -119,5 +121,6 @@ public class MissionTests : GameTest
         string screen = Host.Screen();
         Assert.Contains(rows + "20101/PanelSlider/TextSchedule  \"0/3\"", screen);
         Assert.Contains(rows + "20501/PanelSlider/TextSchedule  \"0/3\"", screen);
+        Assert.Empty(Host.exceptions);
     }
 }
