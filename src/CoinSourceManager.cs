@@ -43,11 +43,11 @@ public class CoinSourceManager : MonoBehaviour
             int todayIndex = TimeFunc.GetSubtractDays(dateToday.Subtract(serverData.startTime));
 
             todayIndex = (todayIndex == 0) ? 1 : todayIndex;
-            Debug.Log("todayIndex, status: " + todayIndex +", " + serverData.signInfo[todayIndex - 1] + ", totalSignDays: "
-            + serverData.totalSignDays + " ,data: " + json);
+            Debug.Log("todayIndex: " + todayIndex + ", totalSignDays: " + serverData.totalSignDays + " ,data: " + json);
             // A red dot shows when today is not signed or the day index is past the signed-day
             // total, meaning a missed day can still be made up.
-            if(serverData.signInfo[todayIndex - 1] != 1 || (todayIndex  > serverData.totalSignDays)){
+            // Past the saved cycle's last day a new cycle waits to be signed.
+            if(todayIndex > serverData.signInfo.Length || serverData.signInfo[todayIndex - 1] != 1 || (todayIndex  > serverData.totalSignDays)){
                 Debug.Log("未签到或者存在补签，显示红点。");
                 transform.Find("ButtonDailyGift/ImageRed").gameObject.SetActive(true);
             }

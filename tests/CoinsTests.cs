@@ -124,3 +124,76 @@ public class MissionTests : GameTest
         Assert.Empty(Host.exceptions);
     }
 }
+
+public class SignTests : GameTest
+{
+    private const string Days = "Canvas/Windows/Sign/Days/";
+
+    private void OpenSign()
+    {
+        Click("Canvas/Login/ButtonCoinSource");
+        Click("Canvas/Windows/CoinSource/ButtonDailyGift");
+    }
+
+    [Fact]
+    public void SigningTodayPaysThroughSignRewardOnceAndClearsTheRedDot()
+    {
+        Start();
+        OpenSign();
+        Assert.Contains(Days + "Day1/TextReward  \"20\"", Host.Screen());
+        Click(Days + "Day1");
+        Assert.Contains("Canvas/Windows/SignReward/Rewards/Reward11/TextNum  \"x20\"", Host.Screen());
+        Assert.Equal(0, Save.gold);
+        Click("Canvas/Windows/SignReward/ButtonClaim");
+        Assert.Equal(20, Save.gold);
+        string screen = Host.Screen();
+        Assert.Contains(Days + "Day1/ImageSigned", screen);
+        Assert.Contains(Days + "Day1  [button disabled]", screen);
+        Assert.Contains(Days + "Day2  [button disabled]", screen);
+
+        Click(Days + "Day1");
+        Assert.Null(Host.Find("Canvas/Windows/SignReward"));
+        Assert.Equal(20, Save.gold);
+        Click("Canvas/Windows/Sign/ButtonClose");
+        Click("Canvas/Login/ButtonCoinSource");
+        Assert.DoesNotContain("ButtonDailyGift/ImageRed", Host.Screen());
+        Assert.Empty(Host.exceptions);
+    }
+
+    private void SaveSign(int daysAgo, int[] signInfo, int total)
+    {
+        PlayerPrefs.SetString("sign_saved_data_key", LitJson.JsonMapper.ToJson(new SignDataSave
+        {
+            startTime = System.DateTime.Today.AddDays(-daysAgo), signInfo = signInfo, totalSignDays = total
+        }));
+        Restart();
+    }
+
+    [Fact]
+    public void AMissedDayKeepsTheRedDotUntilMadeUpAndAnEndedCycleStartsAgain()
+    {
+        Start();
+        SaveSign(2, new[] { 1, 0, 0, 0, 0, 0, 0 }, 1);
+        OpenSign();
+        Assert.Contains(Days + "Day2  [button]", Host.Screen());
+        Assert.Contains(Days + "Day4  [button disabled]", Host.Screen());
+        Click(Days + "Day3");
+        Click("Canvas/Windows/SignReward/ButtonClaim");
+        Click("Canvas/Windows/Sign/ButtonClose");
+        Click("Canvas/Login/ButtonCoinSource");
+        Assert.Contains("ButtonDailyGift/ImageRed", Host.Screen());
+        Click("Canvas/Windows/CoinSource/ButtonDailyGift");
+        Click(Days + "Day2");
+        Click("Canvas/Windows/SignReward/ButtonClaim");
+        Assert.Equal(70, Save.gold);
+        Click("Canvas/Windows/Sign/ButtonClose");
+        Click("Canvas/Login/ButtonCoinSource");
+        Assert.DoesNotContain("ButtonDailyGift/ImageRed", Host.Screen());
+
+        SaveSign(8, new[] { 1, 1, 1, 1, 1, 1, 1 }, 7);
+        OpenSign();
+        Assert.Contains(Days + "Day1  [button]", Host.Screen());
+        Assert.DoesNotContain(Days + "Day1/ImageSigned", Host.Screen());
+        Assert.Empty(Host.exceptions);
+    }
+}
