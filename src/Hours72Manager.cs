@@ -272,8 +272,12 @@ public class Hours72Manager : MonoBehaviour
         ratio = ratio * 0.5f - 92;
         WindowManager.Instance.ShowCoinEffect(startPos, new Vector3(-ratio, 890, 0), () =>
         {
-            // The header coin count refreshes only when the effect finishes.
-            PlayHeaderManager.Instance.RefreshCoin();
+            // The header coin count refreshes only when the effect finishes, and only while the
+            // play header is shown.
+            if (PlayHeaderManager.Instance != null && PlayHeaderManager.Instance.gameObject.activeSelf)
+            {
+                PlayHeaderManager.Instance.RefreshCoin();
+            }
         }, item.coinReward);
     }
     public void OnClickCloseButton()

@@ -197,3 +197,77 @@ public class SignTests : GameTest
         Assert.Empty(Host.exceptions);
     }
 }
+
+public class Hours72Tests : GameTest
+{
+    private const string Rows = "Canvas/Windows/Hours72/Scroll/Content/";
+
+    private void StartOffer(System.DateTime start, int levels)
+    {
+        Start();
+        Save.hours72StartTime = start;
+        Save.hours72FinishLevelCount = levels;
+        GameManager.Instance.Save();
+        Restart();
+    }
+
+    private static Hours72Item Row(int i)
+    {
+        return Host.Find("Canvas/Windows/Hours72/Scroll/Content").transform.GetChild(i).GetComponent<Hours72Item>();
+    }
+
+    [Fact]
+    public void HomeButtonsOpenMilestonesThatPayOnceWhenReached()
+    {
+        StartOffer(System.DateTime.Now.AddHours(-1), 6);
+        string screen = Host.Screen();
+        Assert.Contains("Canvas/Login/Button72Hours/Text  \"70:59:", screen);
+        Assert.Contains("Canvas/Login/Button72Hours/ImageRed", screen);
+        Assert.Contains("Canvas/Login/ButtonPay  [button]", screen);
+        Assert.DoesNotContain("Canvas/Login/ButtonPay/ImageRed", screen);
+
+        Click("Canvas/Login/Button72Hours");
+        screen = Host.Screen();
+        Assert.Contains("Canvas/Windows/Hours72/PanelSlider/TextNumber  \"6\"", screen);
+        Assert.Contains(Rows + "Item/TextMission  \"3Lv\"", screen);
+        Assert.Contains(Rows + "Item/ButtonClaim/Text  \"Claim\"", screen);
+        Click(Rows + "Item/ButtonClaim");
+        Assert.Equal(50, Save.gold);
+        Assert.Contains("Canvas/Login/Button72Hours/ImageRed", Host.Screen());
+        Row(1).claimButton.onClick.Invoke();
+        Host.Wait(1);
+        Assert.Equal(150, Save.gold);
+        Assert.Equal(10, Save.skinPiece);
+        Assert.Equal(new[] { 1, 1, 0, 0 }, Save.hours72LevelClaim);
+        Assert.False(Row(0).claimButton.gameObject.activeSelf);
+        Assert.DoesNotContain("Canvas/Login/Button72Hours/ImageRed", Host.Screen());
+        Row(2).claimButton.onClick.Invoke();
+        Host.Wait(1);
+        Assert.Null(Host.Find("Canvas/Windows/Hours72"));
+
+        Click("Canvas/Login/ButtonPay");
+        Assert.Contains("Canvas/Windows/Hours72/TextTitle  \"Recharging Quests\"", Host.Screen());
+        Click(Rows + "Item/ButtonClaim");
+        Assert.NotNull(Host.Find("Canvas/Windows/Shop"));
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
+    public void TheAlertStartsTheOfferAndTheButtonsGoAfter72Hours()
+    {
+        Start();
+        WindowManager.Instance.OpenWindow(WindowName.hours72Alert);
+        Host.Wait(1);
+        Assert.Contains("Canvas/Windows/Hours72Alert/TextTime  \"71:59:59\"", Host.Screen());
+        Assert.True((System.DateTime.Now - Save.hours72StartTime).TotalSeconds < 5);
+        Click("Canvas/Windows/Hours72Alert/ButtonRewards");
+        Assert.Contains("Canvas/Windows/Hours72/TextTitle  \"Progression Rewards\"", Host.Screen());
+
+        StartOffer(System.DateTime.Now.AddHours(-72).AddSeconds(3), 0);
+        Assert.Contains("Canvas/Login/Button72Hours  [button]", Host.Screen());
+        Host.Wait(4);
+        Assert.DoesNotContain("Canvas/Login/Button72Hours", Host.Screen());
+        Assert.DoesNotContain("Canvas/Login/ButtonPay", Host.Screen());
+        Assert.Empty(Host.exceptions);
+    }
+}
