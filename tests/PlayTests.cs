@@ -146,6 +146,7 @@ public class PlayTests : GameTest
         Click("Canvas/Play/PanelBottom/ButtonHint");
         Assert.Equal(5, Save.gold);
         Assert.Equal("t..", Row(1));
+        Assert.NotNull(Host.Find("Canvas/Windows/CoinSource"));
     }
 
     [Fact]
@@ -197,6 +198,9 @@ public class PlayTests : GameTest
         Assert.Equal(11, Save.gold);
         Assert.Equal("ore", Row(0));
         Assert.Equal("ros.", Row(2));
+        Click("Canvas/Play/PanelBottom/ButtonSuperHint");
+        Assert.Equal(11, Save.gold);
+        Assert.NotNull(Host.Find("Canvas/Windows/CoinSource"));
     }
 
     [Fact]
