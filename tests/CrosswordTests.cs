@@ -106,7 +106,7 @@ public class CrosswordTests : GameTest
     }
 
     [Fact]
-    public void HintAndSuperHintRevealCells()
+    public void HintAndSuperHintRevealCellsAndWithoutGoldLeadToCoinSourcesShopAndVideo()
     {
         Start();
         Save.gold = 325;
@@ -126,6 +126,15 @@ public class CrosswordTests : GameTest
         Host.Wait(1);
         Assert.Equal(0, Save.gold);
         Assert.True(Shown("top/t") && Shown("pots/p") && Shown("spot/s"));
+
+        // Without gold: coin sources, whose close offers the shop, whose close offers a video.
+        Click("Canvas/Play/PanelBottom/ButtonHint");
+        Click("Canvas/Windows/CoinSource/ButtonClose");
+        Click("Canvas/Windows/Shop/ButtonClose");
+        Click("Canvas/Windows/Alert/ButtonSure");
+        Host.Wait(1);
+        Assert.Equal(50, Save.gold);
+        Assert.Equal(1, AdSavedManager.Instance.adSaved.hintVideoAds["3"]);
     }
 
     [Fact]
