@@ -37,6 +37,7 @@ public abstract class GameTest : IDisposable
     /// <summary>A new run of the program on the same data folder.</summary>
     protected void Restart()
     {
+        Assert.Empty(Host.exceptions);
         Host.Reset();
         Application.persistentDataPath = dataDir;
         Start();
@@ -50,8 +51,10 @@ public abstract class GameTest : IDisposable
 
     protected static GameSave Save { get { return GameManager.Instance.gameSaved; } }
 
+    /// <summary>Nothing the game ran may have thrown.</summary>
     public void Dispose()
     {
+        Assert.Empty(Host.exceptions);
         Host.Reset();
         if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
     }
