@@ -26,4 +26,12 @@ public class LevelItem : MonoBehaviour, IPointerClickHandler
             onClick(this);
         }
     }
+
+    /// <summary>
+    /// The row's play button takes the tap that would otherwise reach the row.
+    /// </summary>
+    public void OnClickButton()
+    {
+        OnPointerClick(null);
+    }
 }
