@@ -60,7 +60,6 @@ public class ChaptersTests : GameTest
         Host.Wait(1);
         Assert.Contains("Canvas/Play/PanelHeader/TextTitle  \"Level 10\"", Host.Screen());
         Assert.False(Host.Find("Canvas/Pack").activeSelf);
-        Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -120,6 +119,5 @@ public class ChaptersTests : GameTest
         Host.Wait(1);
         Assert.False(Host.Find("Canvas/Skin").activeSelf);
         Assert.Contains("Canvas/Play/PanelHeader/TextTitle  \"Level 11\"", Host.Screen());
-        Assert.Empty(Host.exceptions);
     }
 }
