@@ -8,6 +8,8 @@ namespace GoogleMobileAds.Api
     {
         /// <summary>Test hook: the next LoadAd of any kind reports OnAdFailedToLoad.</summary>
         public static bool FailNextLoad;
+        /// <summary>Test hook: while set, every LoadAd reports OnAdFailedToLoad.</summary>
+        public static bool NoFill;
         /// <summary>Test hook: the next rewarded video closes without OnAdRewarded.</summary>
         public static bool CloseNextVideoBeforeReward;
         /// <summary>Every ad shown, in order: "banner", "interstitial" or "video".</summary>
@@ -18,6 +20,7 @@ namespace GoogleMobileAds.Api
             Host.OnReset += () =>
             {
                 FailNextLoad = false;
+                NoFill = false;
                 CloseNextVideoBeforeReward = false;
                 Shown.Clear();
             };
@@ -34,7 +37,7 @@ namespace GoogleMobileAds.Api
         /// <summary>Reports the outcome of a load on the next frame, unless the ad is destroyed by then.</summary>
         internal static void Load(System.Func<bool> alive, System.Action loaded, System.Action<AdFailedToLoadEventArgs> failed)
         {
-            bool fail = FailNextLoad;
+            bool fail = FailNextLoad || NoFill;
             FailNextLoad = false;
             Host.NextFrame(() =>
             {
