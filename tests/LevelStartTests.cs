@@ -120,6 +120,23 @@ public class LevelStartTests : GameTest
         WinAndContinue();
         Assert.Contains("Canvas/Windows/RecommendShop/ImagePrice/Reward1/Text  \"400\"", Host.Screen());
         Assert.Equal(2, Save.recommendTimes);
+        Click("Canvas/Windows/RecommendShop/Button");
+        Assert.Null(Host.Find("Canvas/Windows/RecommendShop"));
+        Assert.NotNull(Host.Find("Canvas/Windows/Shop"));
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
+    public void Level15StartsThe72HourOfferAndShowsItsButtons()
+    {
+        PlayFromHome(14, true);
+        WinAndContinue();
+        Assert.NotNull(Host.Find("Canvas/Windows/Hours72Alert"));
+        Assert.True((DateTime.Now - Save.hours72StartTime).TotalSeconds < 10);
+        string screen = Host.Screen();
+        Assert.Contains("Canvas/Play/PanelDecorate/ButtonPay  [button]", screen);
+        Assert.Contains("Canvas/Play/PanelDecorate/ImageTime1/Text  \"71:59:5", screen);
+        Assert.Equal("Level 15", Title());
         Assert.Empty(Host.exceptions);
     }
 
