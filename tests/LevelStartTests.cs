@@ -99,6 +99,7 @@ public class LevelStartTests : GameTest
         Save.superHintGuide = false;
         WinAndContinue();
         Assert.True(Save.superHintGuide);
+        Assert.Contains("Canvas/Play/PanelBottom/ButtonSuperHint  sprite=superhint_icon  [button]", Host.Screen());
         Assert.Equal("Level 10", Title());
         Click("Canvas/Windows/SuperHintGuide/ButtonClose");
         Assert.Null(Host.Find("Canvas/Windows/SuperHintGuide"));
