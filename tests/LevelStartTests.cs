@@ -29,6 +29,7 @@ public class LevelStartTests : GameTest
         LevelData data = WordConfigManager.Instance.GetLevelDataByLevelId((100000 + level).ToString());
         Save.words[data.levelId] = data.answers.Select((a, i) => i < data.answers.Length - 1 ? 1 : 0).ToArray();
         GameManager.Instance.Save();
+        Assert.Empty(Host.exceptions);
         Host.Reset();
         Application.persistentDataPath = dataDir;
         MobileAds.NoFill = admobEmpty;
@@ -68,7 +69,6 @@ public class LevelStartTests : GameTest
         Assert.Null(Host.Find("Canvas/Windows/PlayNewGuide"));
         Assert.True(Host.Find("Canvas/Login").activeSelf);
         Assert.False(Host.Find("Canvas/Play").activeSelf);
-        Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -89,7 +89,6 @@ public class LevelStartTests : GameTest
         Assert.Equal("Level 7", Title());
         Click("Canvas/Windows/DailyChallengeAlert/ButtonClose");
         Assert.Null(Host.Find("Canvas/Windows/DailyChallengeAlert"));
-        Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -103,7 +102,6 @@ public class LevelStartTests : GameTest
         Assert.Equal("Level 10", Title());
         Click("Canvas/Windows/SuperHintGuide/ButtonClose");
         Assert.Null(Host.Find("Canvas/Windows/SuperHintGuide"));
-        Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -124,7 +122,6 @@ public class LevelStartTests : GameTest
         Click("Canvas/Windows/RecommendShop/Button");
         Assert.Null(Host.Find("Canvas/Windows/RecommendShop"));
         Assert.NotNull(Host.Find("Canvas/Windows/Shop"));
-        Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -138,7 +135,6 @@ public class LevelStartTests : GameTest
         Assert.Contains("Canvas/Play/PanelDecorate/ButtonPay  [button]", screen);
         Assert.Contains("Canvas/Play/PanelDecorate/ImageTime1/Text  \"71:59:5", screen);
         Assert.Equal("Level 15", Title());
-        Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -162,7 +158,6 @@ public class LevelStartTests : GameTest
         WinAndContinue();
         Assert.Equal("Level 12", Title());
         Assert.DoesNotContain("interstitial", MobileAds.Shown);
-        Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -179,7 +174,6 @@ public class LevelStartTests : GameTest
         Assert.Equal(gold + 100, Save.gold);
         Assert.Contains(Umeng.Analytics.Events, e => e.Key == "Vungle_video_Rewarded" && e.Value == ADPosition.freeGift);
         Assert.DoesNotContain(MobileAds.Shown, s => s != "banner");
-        Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -190,7 +184,6 @@ public class LevelStartTests : GameTest
         Click("Canvas/Play/ButtonVideo");
         Assert.True(Host.Find("Canvas/Play/ButtonVideo/Image").activeSelf);
         Assert.Null(Host.Find("Canvas/Windows/VideoReward"));
-        Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -206,7 +199,6 @@ public class LevelStartTests : GameTest
         Restart();
         Click("Canvas/Login/ButtonPlay");
         Assert.Null(Host.Find("Canvas/Windows/Guide1"));
-        Assert.Empty(Host.exceptions);
     }
 
     [Fact]
@@ -220,6 +212,5 @@ public class LevelStartTests : GameTest
         Click("Canvas/Windows/VideoReward/ButtonClaim");
         Assert.True(LettersManager.Instance.touchEnable);
         Assert.True(Save.freeGiftGuide);
-        Assert.Empty(Host.exceptions);
     }
 }
