@@ -126,7 +126,7 @@ public class DailyConfig {
 	}
 
 	public DailyLevelData GetLevelDataByIndex (int dayIndex, int levelIndex) {
-		dayIndex = dayIndex > dailysData.Count ? dailysData.Count : dayIndex;
+		dayIndex = dayIndex >= dailysData.Count ? dailysData.Count - 1 : dayIndex;
 		foreach (KeyValuePair<string, DailyChallengeData> _keyValuePair in dailysData) {
 			if (_keyValuePair.Value.index == dayIndex + 1) {
 				foreach (KeyValuePair<string, DailyLevelData> _kp in _keyValuePair.Value.levelsData) {
