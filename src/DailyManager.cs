@@ -69,6 +69,7 @@ public class DailyManager : MonoBehaviour {
 		if (dailySaved.writeTime.Month != DateTime.Now.Month) {
 			// 新的一月
 			dailySaved.starNumber = 0;
+			dailySaved.receiveStar = new int[4];
 			Save ();
 		}
 		DebugManager.DebugLog (

@@ -67,8 +67,9 @@ public class DailyRewardManager : MonoBehaviour {
 					new Vector3 (0, 0, 0), 
 					new Vector3 (-wordsWidth, 890, 0), 
 					() => {
-						PlayHeaderManager.Instance.AddCoinEffect ((int)reward);
-						DailyPlayHeaderManager.Instance.RefreshCoin ();
+						// Each header exists only once its play screen has been opened.
+						if (PlayHeaderManager.Instance) PlayHeaderManager.Instance.AddCoinEffect ((int)reward);
+						if (DailyPlayHeaderManager.Instance) DailyPlayHeaderManager.Instance.RefreshCoin ();
 					},
 					(int)reward
 				);
