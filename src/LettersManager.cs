@@ -41,10 +41,22 @@ public class LettersManager : MonoBehaviour, IPointerDownHandler, IPointerEnterH
 
     private string spellWord = string.Empty;
 
+    /// <summary>
+    /// The wheel that was current before this one woke: the daily play screen's own wheel hands
+    /// Instance back to it when it is destroyed, so closing a daily window unblocks that wheel.
+    /// </summary>
+    private LettersManager previous;
+
     void Awake()
     {
+        previous = Instance;
         Instance = this;
         letterItem.SetActive(false);
+    }
+
+    void OnDestroy()
+    {
+        if (Instance == this) Instance = previous;
     }
 
     void OnEnable()

@@ -9,9 +9,18 @@ public class SpellManager : MonoBehaviour
 {
     public static SpellManager Instance;
     public Text resText;
+    // The bubble that was current before this one woke: the daily play screen's own bubble hands
+    // Instance back to it when it is destroyed.
+    private SpellManager previous;
     void Awake()
     {
+        previous = Instance;
         Instance = this;
+    }
+
+    void OnDestroy()
+    {
+        if (Instance == this) Instance = previous;
     }
 
     public void SpellWord(string w)

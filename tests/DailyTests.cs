@@ -212,4 +212,30 @@ public class DailyTests : GameTest
         Assert.Equal(shown + 2, MobileAds.Shown.Count);
         Assert.Empty(Host.exceptions);
     }
+
+    [Fact]
+    public void ClassicPlayAfterDailyPlayShowsItsOwnSpelling()
+    {
+        Start();
+        Save.finishLevelsCount = 6;
+        Save.finishedLevelId = Save.unfinishedLevelId = "100006";
+        Save.finishedPackId = "10001";
+        Save.levelProgressInPacks = new[] { 6, 0, 0 };
+        Save.finishedGuideLevel = "100005";
+        Save.superHintGuide = Save.freeGiftGuide = true;
+        Save.playNewGuide = Save.dailyChallengeAlert = 1;
+        GameManager.Instance.Save();
+        Restart();
+        Click("Canvas/Login/ButtonPlay");
+        ViewTransition.Instance.ForwardTo(LoginManager.Instance.transform as RectTransform);
+        Host.Wait(1);
+        Click("Canvas/Login/ButtonDaily");
+        Click(Daily + "ButtonPlay");
+        Click(Play + "PanelHeader/ButtonDaily");
+        Click(Daily + "ButtonClose");
+        Click("Canvas/Login/ButtonPlay");
+        Host.Drag("Canvas/Play/Letters/Letter0", "Canvas/Play/Letters/Letter1");
+        Assert.Contains("Canvas/Play/Spell/Text", Host.Screen());
+        Assert.Empty(Host.exceptions);
+    }
 }
