@@ -141,6 +141,8 @@ public class DailyTests : GameTest
         Assert.Equal(1, day.starNumber);
         Assert.Equal(new[] { "ton", "note" }, day.words["101"].Keys);
         Assert.Contains("101", GameServer.GameServerHost.SavedLevels[Save.uid]);
+        Assert.Equal(1, MissionDataManager.Instance.missionSaved.finishedData["107"]);
+        Assert.Equal(1, DailyTaskDataManager.Instance.taskSaved.finishedData["203"]);
 
         Click("Canvas/Daily/DailyWin/ButtonContinue");
         screen = Host.Screen();
