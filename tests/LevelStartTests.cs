@@ -92,6 +92,22 @@ public class LevelStartTests : GameTest
     }
 
     [Fact]
+    public void DailyAlertRewardsGoHomeToTheDailyWindowAndPayTheSignReward()
+    {
+        PlayFromHome(6, false);
+        Save.playNewGuide = 1;
+        WinAndContinue();
+        Click("Canvas/Windows/DailyChallengeAlert/ButtonRewards");
+        Host.Wait(1);
+        Assert.True(Host.Find("Canvas/Login").activeSelf);
+        Assert.NotNull(Host.Find("Canvas/Daily/Daily"));
+        Assert.Contains("Canvas/Windows/SignReward/Rewards/Reward11/TextNum  \"x50\"", Host.Screen());
+        int gold = Save.gold;
+        Click("Canvas/Windows/SignReward/ButtonClaim");
+        Assert.Equal(gold + 50, Save.gold);
+    }
+
+    [Fact]
     public void SuperHintGuideOpensOnLevel10AndTurnsTheSuperHintOn()
     {
         PlayFromHome(9, true);
