@@ -591,7 +591,7 @@ public class PlayManager : MonoBehaviour
 		}
 		if (gameSaved.superHintGuide && nextLevelData != null)
 		{
-			gameSaved.superHintFreeCount.Add(nextLevelData.levelId, gameSaved.superHintFreeTimes);
+			gameSaved.superHintFreeCount[nextLevelData.levelId] = gameSaved.superHintFreeTimes;
 			GameManager.Instance.Save();
 		}
 		AudioManager.Instance.Play(AudioType.MUSIC, "FinishLevel");

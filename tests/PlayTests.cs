@@ -165,12 +165,12 @@ public class PlayTests : GameTest
         Host.Wait(2);
         Assert.Contains("Canvas/Play/PanelHeader/TextTitle  \"Level 9\"", Host.Screen());
 
-        PlayManager.Instance.levelData = WordConfigManager.Instance.GetLevelDataByLevelId("100001");
+        // A replay of level 8, whose next level already has its free super hints.
+        PlayManager.Instance.levelData = WordConfigManager.Instance.GetLevelDataByLevelId("100008");
         PlayManager.Instance.ShowEnabled();
         PlayManager.Instance.SendMessage("OnTransitionFinished");
         Host.Wait(1);
-        Spell("cat");
-        Spell("act");
+        foreach (string word in new[] { "sat", "set", "tea", "east", "seat" }) Spell(word);
         Host.Wait(3);
         Assert.NotNull(Host.Find("Canvas/Windows/Win"));
         Assert.Equal(8, Save.finishLevelsCount);
