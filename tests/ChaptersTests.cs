@@ -120,4 +120,39 @@ public class ChaptersTests : GameTest
         Assert.False(Host.Find("Canvas/Skin").activeSelf);
         Assert.Contains("Canvas/Play/PanelHeader/TextTitle  \"Level 11\"", Host.Screen());
     }
+
+    [Fact]
+    public void InDailyPlayThePauseMenuLeadsToDailyHomeAndSkinBack()
+    {
+        Start();
+        Save.finishLevelsCount = 6;
+        Save.dailyChallengeAlert = 1;
+        GameManager.Instance.Save();
+        Restart();
+        Click("Canvas/Login/ButtonDaily");
+        Click("Canvas/Daily/Daily/ButtonPlay");
+        Click("Canvas/Daily/DailyPlay/PanelHeader/ButtonSetting");
+        Assert.Contains("Canvas/Windows/PlaySetting/ButtonPack/Text  \"Daily\"", Host.Screen());
+        Click("Canvas/Windows/PlaySetting/ButtonPack");
+        Assert.Null(Host.Find("Canvas/Windows/PlaySetting"));
+        Assert.Null(Host.Find("Canvas/Daily/DailyPlay"));
+        Assert.NotNull(Host.Find("Canvas/Daily/Daily"));
+
+        Click("Canvas/Daily/Daily/ButtonPlay");
+        Click("Canvas/Daily/DailyPlay/PanelHeader/ButtonSetting");
+        Click("Canvas/Windows/PlaySetting/ButtonExchange");
+        Host.Wait(1);
+        Assert.Equal("daily", PlayerPrefs.GetString("comeway"));
+        Assert.Null(Host.Find("Canvas/Daily/DailyPlay"));
+        Click("Canvas/Skin/ButtonBack");
+        Host.Wait(1);
+        Assert.False(Host.Find("Canvas/Skin").activeSelf);
+        Assert.Contains("Canvas/Daily/DailyPlay/PanelHeader/TextSchedule  \"1/5\"", Host.Screen());
+
+        Click("Canvas/Daily/DailyPlay/PanelHeader/ButtonSetting");
+        Click("Canvas/Windows/PlaySetting/ButtonLogin");
+        Host.Wait(1);
+        Assert.Null(Host.Find("Canvas/Daily/DailyPlay"));
+        Assert.True(Host.Find("Canvas/Login").activeSelf);
+    }
 }
