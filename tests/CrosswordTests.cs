@@ -138,6 +138,40 @@ public class CrosswordTests : GameTest
     }
 
     [Fact]
+    public void ChaptersFromThePauseMenuListPacksAndLevelsWithTheirLocks()
+    {
+        Start();
+        SetProgress("100001", new[] { 1, 0 });
+        Click("Canvas/Login/ButtonPlayNew");
+        Host.Wait(1);
+        Click("Canvas/Play/PanelHeader/ButtonSetting");
+        Click("Canvas/Windows/PlaySetting/ButtonPack");
+        string screen = Host.Screen();
+        Assert.Contains("Pack1/Pack1/TextState  \"Finished\\n1/3\"", screen);
+        Assert.Contains("Pack2/Pack2/ImageLock", screen);
+
+        Click("Canvas/Pack/Scroll/Content/Pack2/Pack2");
+        Assert.Contains("\"This chapter is locked.\"", Host.Screen());
+        Click("Canvas/Pack/Scroll/Content/Pack1/Pack1");
+        // Level 1 is done, level 2 is next, level 3 is locked.
+        Assert.Contains("Pack1/Level 2/Button  [button]", Host.Screen());
+        Assert.DoesNotContain("Pack1/Level 3/Button", Host.Screen());
+        Click("Canvas/Pack/Scroll/Content/Pack1/Level 3");
+        Assert.Contains("\"This level is locked.\"", Host.Screen());
+
+        Click("Canvas/Pack/Scroll/Content/Pack1/Level 1");
+        Host.Wait(1);
+        Assert.Contains("Canvas/Play/PanelHeader/TextTitle  \"Level 1\"", Host.Screen());
+        Assert.True(Shown("cat/t") == false && Tiles("act").Length == 3);
+
+        Click("Canvas/Play/PanelHeader/ButtonSetting");
+        Click("Canvas/Windows/PlaySetting/ButtonPack");
+        Click("Canvas/Pack/PanelHeader/ButtonLogin");
+        Assert.NotNull(Host.Find("Canvas/Login/ButtonPlayNew"));
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
     public void AfterTheLastLevelFinishedLevelPaysTheEffectOnceAndGoesHome()
     {
         Start();
