@@ -538,8 +538,7 @@ public class PlayNewPlayManager : MonoBehaviour
 
         if (gameSave.superHintGuide && data != null)
         {
-            // Dictionary.Add throws if the next level id already has a free super-hint count.
-            gameSave.superHintFreeCount.Add(data.levelId, gameSave.superHintFreeTimes);
+            gameSave.superHintFreeCount[data.levelId] = gameSave.superHintFreeTimes;
             SingletonBehaviour<GameManager>.Instance.Save();
         }
 

@@ -281,7 +281,7 @@ namespace UnityEngine
                 {
                     case "quit": return false;
                     case "screen": output.Write(Screen()); break;
-                    case "click": Click(words[1]); break;
+                    case "click": Click(string.Join(" ", words.Skip(1))); break;
                     case "drag": Drag(words.Skip(1).ToArray()); break;
                     case "wait": Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "pause": Pause(true); break;
