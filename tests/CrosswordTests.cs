@@ -159,7 +159,7 @@ public class CrosswordTests : GameTest
         Click("Canvas/Pack/Scroll/Content/Pack1/Level 3");
         Assert.Contains("\"This level is locked.\"", Host.Screen());
 
-        Click("Canvas/Pack/Scroll/Content/Pack1/Level 1");
+        Click("Canvas/Pack/Scroll/Content/Pack1/Level 1/Button");
         Host.Wait(1);
         Assert.Contains("Canvas/Play/PanelHeader/TextTitle  \"Level 1\"", Host.Screen());
         Assert.True(Shown("cat/t") == false && Tiles("act").Length == 3);
