@@ -73,7 +73,7 @@ public class DailyChallengeManager : MonoBehaviour
 			.OnComplete (()=>
 				{
 					// The entry is removed only after the close tween, so reopening the same name
-					// during the close is ignored.
+					// during the close is ignored and leaves input as the close set it.
 					windows.Remove (rectTransform.name);
 					Destroy (rectTransform.gameObject);
 				}).SetEase (Ease.InBack);
@@ -81,17 +81,18 @@ public class DailyChallengeManager : MonoBehaviour
 
 	public void OpenWindow(string name)
 	{
+		if (windows.ContainsKey(name))
+		{
+			return;
+		}
 		// Letter input is blocked while any daily window is up and unblocked by every close call.
 		if(LettersManager.Instance)
 		{
 			LettersManager.Instance.touchEnable = false;
 		}
-		if (windows.ContainsKey(name))
-		{
-			return;
-		}
 		Debug.Log ("打开界面：" + name);
-		if (!shadowImage.gameObject.activeSelf) {
+		// A shadow still fading out after a close is faded in again.
+		if (!shadowImage.gameObject.activeSelf || shadowImage.color.a < 0.8f) {
 			OpenShadow (true);
 		}
 
@@ -141,7 +142,10 @@ public class DailyChallengeManager : MonoBehaviour
 		{
 			Destroy (pair.Value.gameObject);	
 		}
+		shadowImage.gameObject.SetActive (false);
 		windows.Clear ();
+		// The tip went with the windows, so its close timer stops too.
+		StopAllCoroutines ();
 	}
 
 	public void CloseAndOpenWindow(string closeName,string openName)
@@ -149,10 +153,11 @@ public class DailyChallengeManager : MonoBehaviour
 		if (windows.ContainsKey (closeName)) {
 			Destroy (windows[closeName].gameObject);
 			windows.Remove (closeName);
-			// A pending tip is dropped with the closed window.
+			// A pending tip is dropped with the closed window, and its close timer with it.
 			if (windows.ContainsKey (WindowName.tip)) {
 				Destroy (windows [WindowName.tip].gameObject);
 				windows.Remove (WindowName.tip);
+				StopAllCoroutines ();
 			}
 		}
 		OpenWindow (openName);
@@ -176,7 +181,7 @@ public class DailyChallengeManager : MonoBehaviour
 	private IEnumerator CloseTip()
 	{
 		yield return new WaitForSeconds (1.5f);
-		// Looks the tip up again when the timer ends; assumes it is still registered.
+		// Looks the tip up again when the timer ends; every removal of the tip stops this timer.
 		ShortcutExtensions46.DOFade (windows[WindowName.tip].GetComponent<Image>(), 0, 10f * Time.deltaTime);
 		ShortcutExtensions46.DOFade (windows[WindowName.tip].Find ("Text").GetComponent<Text>(), 0, 10f * Time.deltaTime).OnComplete (()=>
 			{

@@ -37,7 +37,7 @@ public class DailyConfig {
 	/// <returns></returns>
 	public static float GetBoxReward (int index) {
 		int[] boxRewards = {10, 20, 30, 40};
-		if (index < 0 || index > boxRewards.Length) {
+		if (index < 0 || index >= boxRewards.Length) {
 			return 0; 
 		}
 		return boxRewards [index];
@@ -48,7 +48,7 @@ public class DailyConfig {
 	/// <returns></returns>
 	public static float GetRewardByWordLength (int wordLength) {
 		int[] lengthRewards = {15, 20, 25, 35, 55, 75};
-		if (wordLength < 0 || wordLength > lengthRewards.Length + 2) {
+		if (wordLength < 2 || wordLength >= lengthRewards.Length + 2) {
 			return 0;
 		}
 		return lengthRewards [wordLength - 2];
@@ -59,7 +59,7 @@ public class DailyConfig {
 	/// <returns></returns>
 	public static int GetLevelRewardCoin (int levelIndex) {
 		int [] levelRewards = {20, 30, 60, 70, 80};
-		if (levelIndex < 0 || levelIndex > levelRewards.Length) {
+		if (levelIndex <= 0 || levelIndex > levelRewards.Length) {
 			return 0;
 		}
 		return levelRewards [levelIndex - 1];
@@ -72,7 +72,7 @@ public class DailyConfig {
 		int[] letterNumber = {4, 4, 5, 6, 7};
 		int[] coinNeed = {45, 60, 80, 120, 160};
 		string[] wordLengths = {"2,3,4", "2,3,4", "3,4,5", "4,5,6", "4,5,6,7"};
-		if (levelIndex < 0 || levelIndex > letterNumber.Length) {
+		if (levelIndex <= 0 || levelIndex > letterNumber.Length) {
 			return null;
 		}
 		return new DailyLevelCondition {
@@ -101,7 +101,7 @@ public class DailyConfig {
 					answerId = _Element.Attribute ("DailyChallengeAnswerId"),
 				};
 				string _answer = _Element.Attribute ("Answer");
-				dateData.answerNum = _answer.Length;
+				dateData.answerNum = _answer.Split (',').Length;
 				dateData.answers = _answer.Split (',');
 				dateData.finished = false;
 				if (dailysData.ContainsKey(dateData.challengeId)) {

@@ -66,7 +66,7 @@ public class DailyManager : MonoBehaviour {
 			return;
 		}
 		dailySaved = JsonMapper.ToObject<DailySaved> (dataJson);
-		if (dailySaved.writeTime.Month != DateTime.Now.Month) {
+		if (dailySaved.writeTime.Month != DateTime.Now.Month || dailySaved.writeTime.Year != DateTime.Now.Year) {
 			// 新的一月
 			dailySaved.starNumber = 0;
 			dailySaved.receiveStar = new int[4];
@@ -87,7 +87,7 @@ public class DailyManager : MonoBehaviour {
 	/// <param name="time"></param>
 	/// <returns></returns>
 	public DayData GetDaySavedData (DateTime time) {
-		System.String key = time.Year + "" + time.Month + "" + time.Day;
+		System.String key = string.Format ("{0}{1:D2}{2:D2}", time.Year, time.Month, time.Day);
 		DayData dayData;
 		dailySaved.daysData.TryGetValue (key, out dayData);
 		return dayData;

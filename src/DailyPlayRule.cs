@@ -55,7 +55,7 @@ public class DailyPlayRule : MonoBehaviour {
 		float _WordScale = levelMaxHeight / letterWidth;
 		wordScale = Mathf.Min (wordScale, _WordScale);
 
-		float posY = (space + wordWidth) * (rowNumber - 1) * 0.5f;
+		float posY = (space + letterWidth * wordScale) * (rowNumber - 1) * 0.5f;
 
 		return posY;
 	}

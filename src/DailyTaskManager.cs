@@ -80,7 +80,7 @@ public class DailyTaskManager : MonoBehaviour
             _item.slider.value = 0;
             _item.rewardNumText.text = showList[i].taskReward;
 
-            (_item.transform as RectTransform).localPosition = new Vector3(0, offsetY, 0);
+            (_item.transform as RectTransform).localPosition = new Vector3(0, -offsetY, 0);
             _item.finishedImg.gameObject.SetActive(false);
             _item.claimButton.gameObject.SetActive(false);
             _item.sliderPanel.SetActive(true);

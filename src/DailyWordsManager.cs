@@ -80,7 +80,7 @@ public class DailyWordsManager : MonoBehaviour
             dayData.year = now.Year.ToString();
             dayData.month = now.Month.ToString();
             dayData.day = now.Day.ToString();
-            dailySaved.daysData.Add(now.Year + "" + now.Month + "" + now.Day, dayData);
+            dailySaved.daysData.Add(string.Format("{0}{1:D2}{2:D2}", now.Year, now.Month, now.Day), dayData);
         }
         dayData.finishedCount = levelIndex;
         dayData.starNumber++;

@@ -89,7 +89,7 @@ public class Hours72DataManager : MonoBehaviour
                 // optional and stays 0 when it is absent or empty.
                 data.id = int.Parse(level.Attribute("LevelID"));
                 data.name = level.Attribute("Level");
-                data.demand = float.Parse(level.Attribute("Demand"));
+                data.demand = float.Parse(level.Attribute("Demand"), System.Globalization.CultureInfo.InvariantCulture);
                 data.reward1 = int.Parse(level.Attribute("Reward1"));
                 if (level.Attribute("Reward2") != null && level.Attribute("Reward2").Length > 0)
                     data.reward2 = int.Parse(level.Attribute("Reward2"));

@@ -47,6 +47,11 @@ public class Hours72Manager : MonoBehaviour
         // With 223200 the first tick shows 223199 s = 61 h 59 min 59 s, "61:59:59". Hours are not
         // wrapped at 24.
         count++;
+        // The countdown stops at zero.
+        if (totalCount - count <= 0)
+        {
+            CancelInvoke("ResetCountDown");
+        }
         int hour = (totalCount - count) / 3600;
         int min = (totalCount - count - hour * 3600) / 60;
         int sec = totalCount - count - hour * 3600 - min * 60;

@@ -94,7 +94,7 @@ public class MissionManager : MonoBehaviour
             _item.slider.value = 0;
             _item.rewardNumText.text = showList[i].missionReward;
 
-            (_item.transform as RectTransform).localPosition = new Vector3(0, offsetY, 0);
+            (_item.transform as RectTransform).localPosition = new Vector3(0, -offsetY, 0);
             _item.finishedImg.gameObject.SetActive(false);
             _item.claimButton.gameObject.SetActive(false);
             _item.sliderPanel.SetActive(true);

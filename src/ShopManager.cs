@@ -222,7 +222,7 @@ public class ShopManager : MonoBehaviour, IStoreListener
                 }
 
                 shopData.goodsstateId = int.Parse(element.Attribute("GoodsStateId"));
-                shopData.discount = (float.Parse(element.Attribute("GoodsState")) * 100).ToString();
+                shopData.discount = (float.Parse(element.Attribute("GoodsState"), System.Globalization.CultureInfo.InvariantCulture) * 100).ToString();
                 shopData.price = element.Attribute("Price");
                 shopData.purchaseTimes = int.Parse(element.Attribute("PurchaseTimes"));
                 shopData.state = string.Empty;
@@ -466,7 +466,7 @@ public class ShopManager : MonoBehaviour, IStoreListener
 
             ResetItemStatus();
 
-            UMengAnalyticesManager.Instance.Pay(float.Parse(price), 2, double.Parse(shopProducts[index].good1Number), args.purchasedProduct.receipt);
+            UMengAnalyticesManager.Instance.Pay(float.Parse(price, System.Globalization.CultureInfo.InvariantCulture), 2, double.Parse(shopProducts[index].good1Number), args.purchasedProduct.receipt);
             UMengAnalyticesManager.Instance.PaySuccess(goodsid.ToString());
             UMengAnalyticesManager.Instance.Bonus(double.Parse(shopProducts[index].good1Number), 4);
         }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -90,7 +91,7 @@ public class MissionTests : GameTest
         Assert.Contains(rows + "10101/ImageFinished", screen);
         Assert.Contains(rows + "10102/PanelSlider/TextSchedule  \"5/20\"", screen);
         Assert.Equal(0, Y(rows + "10102"));
-        Assert.True(Y(rows + "10101") > Y(rows + "11101"));
+        Assert.True(Y(rows + "10101") < Y(rows + "11101"));
         Assert.DoesNotContain("Canvas/Login/ButtonMission/ImageRed", screen);
         Assert.DoesNotContain(rows + "10101/ButtonClaim", screen);
         Assert.Equal(new[] { "10101" }, MissionDataManager.Instance.missionSaved.receivingData);
@@ -250,6 +251,25 @@ public class Hours72Tests : GameTest
         Click(Rows + "Item/ButtonClaim");
         Assert.NotNull(Host.Find("Canvas/Windows/Shop"));
         Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
+    public void ACommaDecimalDeviceReadsFractionalDemandsAndDiscounts()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            StartOffer(System.DateTime.Now.AddHours(-1), 0);
+            Click("Canvas/Login/ButtonPay");
+            Assert.Contains(Rows + "Item/TextMission  \"$0,99\"", Host.Screen());
+            Click("Canvas/Login/ButtonShop");
+            Assert.Contains("Content/product0/Recommend/TextDiscount  \"50% more\"", Host.Screen());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

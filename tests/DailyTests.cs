@@ -27,7 +27,7 @@ public class DailyTests : GameTest
     {
         DailySaved saved = new DailySaved { writeTime = DateTime.Now, startDate = start, starNumber = stars, daysData = new Dictionary<string, DayData>() };
         DateTime now = DateTime.Now;
-        if (today != null) saved.daysData.Add(now.Year + "" + now.Month + "" + now.Day, today);
+        if (today != null) saved.daysData.Add(now.ToString("yyyyMMdd"), today);
         return saved;
     }
 
@@ -92,10 +92,15 @@ public class DailyTests : GameTest
             Assert.Contains(Daily + "ButtonPlay  [button]", Host.Screen());
         }
 
-        // A day with five finished levels shows its stars and a finished play button.
-        PlayerPrefs.SetString("daily_saved_data_key", JsonMapper.ToJson(Saved(5, now, new DayData { finishedCount = 5, starNumber = 5 })));
+        // A day with five finished levels shows its stars and a finished play button; 11 January
+        // and 1 November keep their own records.
+        DailySaved saved = Saved(5, now, new DayData { finishedCount = 5, starNumber = 5 });
+        saved.daysData[now.Year - 1 + "0111"] = new DayData { starNumber = 3 };
+        PlayerPrefs.SetString("daily_saved_data_key", JsonMapper.ToJson(saved));
         Restart();
         Click("Canvas/Login/ButtonDaily");
+        Assert.Equal(3, DailyManager.Instance.GetDaySavedData(new DateTime(now.Year - 1, 1, 11)).starNumber);
+        Assert.Null(DailyManager.Instance.GetDaySavedData(new DateTime(now.Year - 1, 11, 1)));
         screen = Host.Screen();
         Assert.Contains(Daily + "PanelCalendar/PanelDate/day" + now.Day + "/ImageStar  sprite=daily_star_5", screen);
         Assert.DoesNotContain(Daily + "PanelCalendar/PanelDate/day" + now.Day + "/Text", screen);
@@ -181,6 +186,7 @@ public class DailyTests : GameTest
         Assert.Equal(20, Save.gold);
         Click(Daily + "PanelReward/1");
         Assert.Contains("Canvas/Windows/Tip/Text  \"Stars <color=red>20/40</color>: collect more to win 20 coins.\"", Host.Screen());
+        Assert.Equal(0, DailyConfig.GetBoxReward(4));
 
         DailySaved saved = DailyManager.Instance.dailySaved;
         saved.writeTime = DateTime.Now.AddMonths(-1);
@@ -211,6 +217,24 @@ public class DailyTests : GameTest
         Click(Daily + "ButtonClose");
         Assert.Null(Host.Find("Canvas/Daily/Daily"));
         Assert.Equal(shown + 2, MobileAds.Shown.Count);
+    }
+
+    [Fact]
+    public void ReopeningAClosingWindowKeepsTheWheelAndClosingAllHidesTheShadow()
+    {
+        OpenDaily();
+        Click(Daily + "ButtonPlay");
+        DailyChallengeManager.Instance.OpenWindow(DailyName.daily);
+        Host.Wait(1);
+        DailyChallengeManager.Instance.CloseWindow(DailyName.daily);
+        DailyChallengeManager.Instance.OpenWindow(DailyName.daily);
+        Host.Wait(1);
+        Assert.True(LettersManager.Instance.touchEnable);
+
+        DailyChallengeManager.Instance.CloseAllWindow();
+        Host.Wait(1);
+        Assert.Null(Host.Find("Canvas/Daily/DailyPlay"));
+        Assert.False(DailyChallengeManager.Instance.shadowImage.gameObject.activeSelf);
     }
 
     [Fact]
