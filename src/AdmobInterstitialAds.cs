@@ -75,6 +75,8 @@ public class AdmobInterstitialAds : MonoBehaviour
         // Cleared after Closed so a later close cannot call back a caller that has finished.
         callBack = null;
         PlayerPrefs.SetString("openAD", "false");
+        // A shown interstitial is used up, so the next one is fetched now.
+        RequestInterstitial();
     }
 
     public void HandleInterstitialLeftApplication(object sender, EventArgs args)

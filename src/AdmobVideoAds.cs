@@ -85,6 +85,8 @@ public class AdmobVideoAds : MonoBehaviour
             callBack(CallBackType.Closed);
         }
         PlayerPrefs.SetString("openAD", "false");
+        // A shown video is used up, so the next one is fetched now.
+        RequestRewardVideo();
     }
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {

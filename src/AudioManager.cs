@@ -56,8 +56,9 @@ public class AudioManager : MonoBehaviour {
         AudioSource audioSource = type == AudioType.MUSIC ? audioSourceMusic : audioSourceEffect;
         audioSource.clip = null;
         audioSource.Stop();
-        // This is cleared even when only an effect is stopped, so the next Play of the current BGM
-        // restarts it.
-        curMusicName = string.Empty;
+        // Cleared only when the music stops, so the next Play of the current BGM restarts it.
+        if (type == AudioType.MUSIC) {
+            curMusicName = string.Empty;
+        }
     }
 }

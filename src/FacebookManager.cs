@@ -75,7 +75,7 @@ public class FacebookManager : MonoBehaviour
     {
         if (FB.IsInitialized)
         {
-            FB.ShareLink(contentURL: new Uri(contenturl), contentTitle: contentTitle, contentDescription: contentDescription, photoURL: new Uri(photourl), callback: ShareCallback);
+            FB.ShareLink(contentURL: new Uri(contenturl), contentTitle: contentTitle, contentDescription: contentDescription, photoURL: new Uri(photourl), callback: callback ?? ShareCallback);
         }
     }
 

@@ -14,5 +14,5 @@ public class FirebaseKeys
     public static string dailyHelp = "daily_help";
     public static string dailySetting = "daily_setting";
     public static string mission = "mission";
-    public static string dailyTask = "daily_ask";
+    public static string dailyTask = "daily_task";
 }

@@ -155,9 +155,8 @@ public class GameManager : SingletonBehaviour<GameManager>
             string oldVersion = gameSaved.version;
             string newVersion = res["version"].ToString();
             DebugManager.DebugLog(ClassName.GameManager, "new version:" + newVersion + ", old version:" + oldVersion, DebugType.Log);
-            // Versions are compared as culture-sensitive strings, character by character, not as
-            // numbers.
-            if (newVersion.CompareTo(oldVersion) > 0)
+            // Versions are compared part by part as numbers, so 1.10.0 is newer than 1.9.0.
+            if (new Version(newVersion).CompareTo(new Version(oldVersion)) > 0)
             {
                 WindowManager.Instance.OpenWindow(WindowName.alert);
                 AlertManager.Instance.OnInitWithInfo(LanguageManager.Instance.GetString("update_alert"),

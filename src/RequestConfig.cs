@@ -35,12 +35,11 @@ public class RequestConfig
             // Epoch at 08:00 UTC, so the seconds count is shifted back eight hours.
             System.DateTime startTime = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);//当地时区
             double timeStamp = (System.DateTime.UtcNow - startTime).TotalSeconds;//转换为10位秒级
-            // For example, 1700000000 seconds becomes "6553F100". Convert.ToInt32 throws once a
-            // value passes int.MaxValue, and Time.time * 1e6 does so after about 2147 seconds of
-            // play.
+            // For example, 1700000000 seconds becomes "6553F100". Both counts are taken as 64-bit
+            // values, since Time.time * 1e6 passes int.MaxValue after about 2147 seconds of play.
             deviceId = Application.systemLanguage+ "-"+ Application.platform + "-"
-            + string.Format("{0:X}", Convert.ToInt32(timeStamp)) + "-"
-            + string.Format("{0:X}", Convert.ToInt32(Time.time * 1000000))+ "-"
+            + string.Format("{0:X}", Convert.ToInt64(timeStamp)) + "-"
+            + string.Format("{0:X}", Convert.ToInt64(Time.time * 1000000))+ "-"
             + string.Format("{0:X}", r.Next(1000000000));
             SingletonBehaviour<GameManager>.Instance.gameSaved.deviceId = deviceId;
             SingletonBehaviour<GameManager>.Instance.Save();

@@ -53,10 +53,10 @@ public class ResourceManager : MonoBehaviour
 		for (int i = 0; i < tran.childCount; i++) {
 			Transform child = tran.GetChild (i);
 			Image image = child.GetComponent<Image> ();
-			if (image != null) {
+			// An Image without a sprite, such as a plain colour panel, is skipped.
+			if (image != null && image.sprite != null) {
 				DebugManager.DebugLog (ClassName.ResourceManager, image.name);
-				// Assumes every Image has a sprite assigned; the lookup is by sprite name, so skin
-				// assets must keep the common names.
+				// The lookup is by sprite name, so skin assets must keep the common names.
 				Sprite n = GetSprite (image.sprite.name);
 				if (n != null) {
 					image.sprite = n;

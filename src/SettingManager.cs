@@ -99,9 +99,8 @@ public class SettingManager : MonoBehaviour
         if (gameSave.rateCount.Count <= 4)
         {
             DateTime dateTime = System.DateTime.Now;
-            // The key has no zero padding: 3 Jan 2021 becomes "202113". Different dates can
-            // therefore produce the same key.
-            string key = string.Format("{0}{1}{2}", dateTime.Year, dateTime.Month, dateTime.Day);
+            // The key is zero-padded, so 3 Jan 2021 becomes "20210103" and no two dates share one.
+            string key = string.Format("{0}{1:D2}{2:D2}", dateTime.Year, dateTime.Month, dateTime.Day);
             if (gameSave.rateCount.ContainsKey(key))
             {
                 // The first tap of a day only records the key. Later taps pay 5 gold while that

@@ -82,7 +82,8 @@ public class WindowManager : MonoBehaviour {
             return;
         }
         DebugManager.DebugLog(ClassName.WindowManager, "打开界面：" + name, DebugType.Log);
-        if (!shadowImage.gameObject.activeSelf) {
+        // A backdrop still fading out after the last close is faded in again.
+        if (!shadowImage.gameObject.activeSelf || shadowImage.color.a < 0.8f) {
             OpenShadow(true);
         }
         OnInstantiate(name);
@@ -110,7 +111,9 @@ public class WindowManager : MonoBehaviour {
         if (windows.Count == 1 || (windows.Count == 2 && windows.ContainsKey(WindowName.tip))) {
             OpenShadow(false);
         }
-        AudioManager.Instance.Play(AudioType.EFFECT, "close", false);
+        if (AudioManager.Instance != null && AudioManager.Instance.gameObject.activeSelf) {
+            AudioManager.Instance.Play(AudioType.EFFECT, "close", false);
+        }
     }
 
     //关闭界面(立刻关闭)
@@ -142,6 +145,8 @@ public class WindowManager : MonoBehaviour {
             if (windows.ContainsKey(WindowName.tip)) {
                 Destroy(windows[WindowName.tip].gameObject);
                 windows.Remove(WindowName.tip);
+                // The tip's pending CloseTip goes with it.
+                StopAllCoroutines();
             }
         }
         OpenWindow(openName);
@@ -159,6 +164,8 @@ public class WindowManager : MonoBehaviour {
         }
         shadowImage.gameObject.SetActive(false);
         windows.Clear();
+        // Any tip went too, so its pending CloseTip stops.
+        StopAllCoroutines();
     }
 
     //显示提示

@@ -33,6 +33,11 @@ public class HomeTests : GameTest
 
         Restart();
         Assert.Null(Host.Find("Canvas/Windows/Alert"));
+
+        // Versions compare by number: 1.10.0 is newer than 1.2.0.
+        GameServer.GameServerHost.Version = "1.10.0";
+        Restart();
+        Assert.NotNull(Host.Find("Canvas/Windows/Alert"));
     }
 
     [Fact]
@@ -97,8 +102,13 @@ public class HomeTests : GameTest
         int shares = Facebook.Unity.FB.Shares.Count;
         Click("Canvas/Windows/Setting/PanelBottom/ButtonShare");
         Assert.Equal(shares + 1, Facebook.Unity.FB.Shares.Count);
-        Click("Canvas/Windows/Setting/ButtonClose");
+        // The shop, opened while the backdrop fades out after the settings closed, fades it back in.
+        Host.Click("Canvas/Windows/Setting/ButtonClose");
+        Host.Frame();
+        Click("Canvas/Login/ButtonShop");
         Assert.Null(Host.Find("Canvas/Windows/Setting"));
+        UnityEngine.UI.Image shadow = WindowManager.Instance.shadowImage;
+        Assert.True(shadow.gameObject.activeSelf && shadow.color.a == 0.8f);
     }
 
     private void SaveFinishedLevels(bool noAds)
