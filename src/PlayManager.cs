@@ -215,7 +215,7 @@ public class PlayManager : MonoBehaviour
 						VideoRewardManager.Instance.coinNumber = 20;
 						VideoRewardManager.Instance.showTime = 2;
 						VideoRewardManager.Instance.coinTimes = 1;
-						UMengAnalyticesManager.Instance.Bonus(60.0, 8);
+						UMengAnalyticesManager.Instance.Bonus(20.0, 8);
 						videoLoading.SetActive(false);
 						beginLoading = false;
 					}
@@ -226,6 +226,7 @@ public class PlayManager : MonoBehaviour
 					}
 					// Each interstitial result restarts the 10-second countdown.
 					CancelInvoke("InterstitialTime");
+					freeGiftCd = 10;
 					InvokeRepeating("InterstitialTime", 1f, 1f);
 				});
 			}
@@ -640,6 +641,7 @@ public class PlayManager : MonoBehaviour
 		texture2D.ReadPixels(source, 0, 0);
 		texture2D.Apply();
 		byte[] bytes = texture2D.EncodeToPNG();
+		Destroy(texture2D);
 		string path = Application.persistentDataPath + "/screencapture.png";
 		if (File.Exists(path))
 		{

@@ -108,11 +108,12 @@ public class PlayNewConfigManager : MonoBehaviour
                         }
                         // int.Parse throws on bad coordinates and stops the whole load.
                         Answer answer = new Answer(levelsData.answers.Count, ansinfot[0], int.Parse(ansinfot[1]), int.Parse(ansinfot[2]), ansinfot[3]);
+                        // A duplicate word is logged and skipped.
                         if (levelsData.answers.ContainsKey(ansinfot[0]))
                         {
                             Debug.LogError(levelsData.themeId + " , " + ansinfot[0]);
+                            continue;
                         }
-                        // A duplicate word is logged first, and then Add throws here.
                         levelsData.answers.Add(ansinfot[0], answer);
                         levelsData.answerNum++;
                     }
@@ -168,9 +169,7 @@ public class PlayNewConfigManager : MonoBehaviour
                     packData.levelsData.Add(levelsData.levelId, levelsData);
                     packsData.Add(packData.themeId, packData);
                 }
-                // packsData.Count matches this pack's index only while a pack's rows are
-                // contiguous and come in order.
-                levelsData.packIndex = packsData.Count;
+                levelsData.packIndex = packsData[levelsData.themeId].index;
                 totalLevelsCount++;
             }
         }
@@ -189,11 +188,10 @@ public class PlayNewConfigManager : MonoBehaviour
             gameSaved.playNewLevelProgressInPacks.CopyTo(playNewLevelProgressInPacksArray, 0);
             gameSaved.playNewLevelProgressInPacks = new int[packsData.Count];
             // @id old progress
-            for (int i = 0; i < playNewLevelProgressInPacksArray.Length; i++)
+            // Slot i is the pack with index i + 1; packs the config no longer has are dropped.
+            for (int i = 0; i < playNewLevelProgressInPacksArray.Length && i < packsData.Count; i++)
             {
-                // Assumes pack ids are 10000, 10001 and so on in save order. If the config now has
-                // fewer packs, the lookup or the write throws.
-                int total = packsData[(10000 + i).ToString()].levelsData.Count;
+                int total = GetPackDataByIndex(i + 1).levelsData.Count;
                 gameSaved.playNewLevelProgressInPacks[i] = total < playNewLevelProgressInPacksArray[i] ? total : playNewLevelProgressInPacksArray[i];
             }
         }

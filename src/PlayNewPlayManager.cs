@@ -89,8 +89,7 @@ public class PlayNewPlayManager : MonoBehaviour
                             VideoRewardManager.Instance.coinNumber = 20;
                             VideoRewardManager.Instance.showTime = 2;
                             VideoRewardManager.Instance.coinTimes = 1;
-                            // The logged bonus is 60 although the window is given 20 coins.
-                            UMengAnalyticesManager.Instance.Bonus(60, 8);
+                            UMengAnalyticesManager.Instance.Bonus(20, 8);
                             videoLoading.SetActive(false);
                             beginLoading = false;
                         }
@@ -100,8 +99,9 @@ public class PlayNewPlayManager : MonoBehaviour
                             beginLoading = true;
                         }
                         CancelInvoke("InterstitialTime");
-                        // Restarts the one-second countdown from wherever freeGiftCd stands. A
-                        // rewarded video sets it back to 10.
+                        // Restarts the one-second countdown from 10, so it stops at zero again. A
+                        // rewarded video sets it back to 10 too.
+                        freeGiftCd = 10;
                         InvokeRepeating("InterstitialTime", 1f, 1f);
                     });
                 }
@@ -581,6 +581,7 @@ public class PlayNewPlayManager : MonoBehaviour
         tex.Apply();
     
         byte[] imagebytes = tex.EncodeToPNG();
+        Destroy(tex);
     
         string save = Application.persistentDataPath + "/screencapture.png";
         // Deletes any earlier file first, so each share uses one file that holds only the latest

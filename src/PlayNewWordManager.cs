@@ -30,8 +30,8 @@ public class PlayNewWordManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Turning the object off returns every pooled tile, destroys the tracked tiles and nulls
-    /// wordItem, so wordItem must be set again before the next CreateWordLetter.
+    /// Turning the object off destroys the tiles, starts an empty tile pool and nulls wordItem, so
+    /// wordItem must be set again before the next CreateWordLetter.
     /// </summary>
     private void OnDisable()
     {
@@ -40,9 +40,10 @@ public class PlayNewWordManager : MonoBehaviour
 
     private void ClearData()
     {
+        // The tiles are destroyed below, so none of them may be lent again.
         if (_letterPool != null)
         {
-            _letterPool.ReturnAll();    
+            _letterPool = new GameObjectPool(worletter);
         }
         if (letterList.Count > 0)
         {
@@ -62,7 +63,10 @@ public class PlayNewWordManager : MonoBehaviour
     {
         if (letterList != null && letterList.Count != 0)
         {
+            // The word being built survives the clear.
+            PlayNewWordItem item = wordItem;
             ClearData();
+            wordItem = item;
         }
 
         wordString = wordItem.word;

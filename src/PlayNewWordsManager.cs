@@ -672,12 +672,14 @@ public class PlayNewWordsManager : MonoBehaviour {
 
         hintEffectObj.transform.DOLocalMove(new Vector3(spellX, spellY, 0), taskTime).OnComplete(() => {
             Destroy(hintEffectObj);
-            // CheckWord may already finish this word by calling SpellTheWord. The length check
-            // that follows then calls SpellTheWord again, which only shows "already found".
+            // CheckWord may already finish this word by calling SpellTheWord, so the length check
+            // that follows spells it only if it is not spelled yet.
             this.CheckWord(wManager, posStr);
             if (wManager.wordItem.spellSuccessNumber == wManager.wordItem.wordLetterNumber) {
                 //表示一个单词拼写完毕
-                SpellTheWord(hintKey);
+                if (!wManager.wordItem.isSpellSuccess) {
+                    SpellTheWord(hintKey);
+                }
             } else {
                 wManager.HintLetter(posIndex);
             }
@@ -756,7 +758,9 @@ public class PlayNewWordsManager : MonoBehaviour {
             this.CheckWord(wManager, posStr);
             if (wManager.wordItem.spellSuccessNumber == wManager.wordItem.wordLetterNumber) {
                 //表示一个单词拼写完毕
-                SpellTheWord(hintKey);
+                if (!wManager.wordItem.isSpellSuccess) {
+                    SpellTheWord(hintKey);
+                }
             } else {
                 wManager.HintLetter(posIndex);
             }

@@ -12,10 +12,13 @@ public class SpellManager : MonoBehaviour
     // The bubble that was current before this one woke: the daily play screen's own bubble hands
     // Instance back to it when it is destroyed.
     private SpellManager previous;
+    // The bubble's authored size, restored for short words.
+    private Vector2 size;
     void Awake()
     {
         previous = Instance;
         Instance = this;
+        size = (transform as RectTransform).sizeDelta;
     }
 
     void OnDestroy()
@@ -32,6 +35,10 @@ public class SpellManager : MonoBehaviour
         if(w.Length > 4)
         {
             (transform as RectTransform).sizeDelta = new Vector2(w.Length * 50f, 94f);
+        }
+        else
+        {
+            (transform as RectTransform).sizeDelta = size;
         }
         resText.text = w;
     }

@@ -142,7 +142,7 @@ public class WinManager : MonoBehaviour
                                                     () =>
                                                         {
                                                             if (PlayHeaderManager.Instance != null &&
-                                                                PlayHeaderManager.Instance.gameObject.activeSelf == false)
+                                                                PlayHeaderManager.Instance.gameObject.activeSelf)
                                                             {
                                                                 PlayHeaderManager.Instance.AddCoinEffect(5);
                                                                 PlayHeaderManager.Instance.RefreshCoin();
@@ -202,7 +202,7 @@ public class WinManager : MonoBehaviour
                                                         () =>
                                                             {
                                                                 if (PlayHeaderManager.Instance != null &&
-                                                                    PlayHeaderManager.Instance.gameObject.activeSelf == false)
+                                                                    PlayHeaderManager.Instance.gameObject.activeSelf)
                                                                 {
                                                                     PlayHeaderManager.Instance.AddCoinEffect(num);
                                                                     PlayHeaderManager.Instance.RefreshCoin();
@@ -228,7 +228,7 @@ public class WinManager : MonoBehaviour
                                                                     () =>
                                                                         {
                                                                             if (PlayHeaderManager.Instance != null &&
-                                                                                PlayHeaderManager.Instance.gameObject.activeSelf == false)
+                                                                                PlayHeaderManager.Instance.gameObject.activeSelf)
                                                                             {
                                                                                 PlayHeaderManager.Instance.AddCoinEffect(num);
                                                                                 PlayHeaderManager.Instance.RefreshCoin();

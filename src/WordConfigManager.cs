@@ -101,10 +101,7 @@ public class WordConfigManager : MonoBehaviour
 				}
 
 
-				// Equals the index of this level's pack only while rows of one chapter are
-				// contiguous in the file; an earlier chapter revisited later gets the current pack
-				// count.
-				ld.packIndex = packsData.Count;
+				ld.packIndex = packsData [ld.themeId].index;
 
 			}
 		}

@@ -1,4 +1,5 @@
 using System.Linq;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -55,6 +56,39 @@ public class CrosswordTests : GameTest
         Assert.Equal(2, Tiles("cat").Length);
         Assert.Equal(3, Tiles("act").Length);
         Assert.False(Shown("act/c"));
+
+        // A word rebuilt in place keeps its word and lays new tiles that stay.
+        Host.Find("Canvas/Play/Words/cat").GetComponent<PlayNewWordManager>().CreateWordLetter();
+        Host.Wait(1);
+        Assert.Equal(3, Tiles("cat").Length);
+    }
+
+    [Fact]
+    public void AHintThatRevealsTheLastLetterSpellsTheWordOnce()
+    {
+        Start();
+        Save.gold = 50;
+        Click("Canvas/Login/ButtonPlayNew");
+        Host.Wait(1);
+        Swipe("cat", "act");
+        Click("Canvas/Play/PanelBottom/ButtonHint");
+        Click("Canvas/Play/PanelBottom/ButtonHint");
+        Assert.Null(Host.Find("Canvas/Windows/Tip"));
+        Assert.Equal(new[] { 1, 1 }, Save.playNewWords["100001"]);
+    }
+
+    [Fact]
+    public void WithNoAdAnywhereTheFreeGiftRetriesTheInterstitialOnlyAfterItsCountdown()
+    {
+        MobileAds.NoFill = true;
+        Vungle.NoFill = true;
+        OpenCrossword();
+        Click("Canvas/Play/ButtonVideo");
+        Host.Wait(10);
+        Click("Canvas/Play/ButtonVideo");
+        Click("Canvas/Play/ButtonVideo");
+        Assert.True(Host.Find("Canvas/Play/ButtonVideo/Image").activeSelf);
+        Assert.Equal(2, ADManager.Instance.adSaved.insertData[ADPosition.playNewFreeGift]);
     }
 
     [Fact]
@@ -90,9 +124,11 @@ public class CrosswordTests : GameTest
     public void BonusWordsAndProgressAreSavedAndRestored()
     {
         Start();
-        SetProgress("100002", new[] { 2, 0 });
+        // A saved slot for a pack the config no longer has is dropped.
+        SetProgress("100002", new[] { 2, 0, 0 });
         Click("Canvas/Login/ButtonPlayNew");
         Host.Wait(1);
+        Assert.Equal(new[] { 2, 0 }, Save.playNewLevelProgressInPacks);
         Swipe("stop", "opt");
         Swipe("stop", "top");
         Assert.Contains("opt", Save.playNewExtraWord);

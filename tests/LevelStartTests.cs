@@ -200,6 +200,12 @@ public class LevelStartTests : GameTest
         Click("Canvas/Play/ButtonVideo");
         Assert.True(Host.Find("Canvas/Play/ButtonVideo/Image").activeSelf);
         Assert.Null(Host.Find("Canvas/Windows/VideoReward"));
+
+        // The interstitial is tried again once its countdown ends, and not within the next one.
+        Host.Wait(10);
+        Click("Canvas/Play/ButtonVideo");
+        Click("Canvas/Play/ButtonVideo");
+        Assert.Equal(2, ADManager.Instance.adSaved.insertData[ADPosition.freeGift]);
     }
 
     [Fact]

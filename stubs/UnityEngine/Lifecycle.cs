@@ -106,6 +106,12 @@ namespace UnityEngine
         {
             if (obj == null) return;
             GameObject go = obj as GameObject;
+            if (go == null && !(obj is Component))
+            {
+                // An object that is neither, such as a Texture2D, is only marked destroyed.
+                obj.destroyed = true;
+                return;
+            }
             if (go == null)
             {
                 DestroyComponent((Component)obj, true);
