@@ -101,8 +101,8 @@ public class DailyConfig {
 					answerId = _Element.Attribute ("DailyChallengeAnswerId"),
 				};
 				string _answer = _Element.Attribute ("Answer");
-				dateData.answerNum = _answer.Split (',').Length;
 				dateData.answers = _answer.Split (',');
+				dateData.answerNum = dateData.answers.Length;
 				dateData.finished = false;
 				if (dailysData.ContainsKey(dateData.challengeId)) {
 					dateData.index = dailysData [dateData.challengeId].levelsData.Count + 1;
