@@ -56,36 +56,35 @@ public class PlayManager : MonoBehaviour
 		{
 			texColors = tex.GetPixels();
 			newColors = new Color[newWidth * newHeight];
-			ratioX = (float)tex.width / (float)newWidth;
-			ratioY = (float)tex.height / (float)newHeight;
+			ratioX = (float)tex.width / newWidth;
+			ratioY = (float)tex.height / newHeight;
 			w = tex.width;
 			w2 = newWidth;
 			// Never more threads than rows; newHeight of zero makes this zero and the division
 			// below throws.
-			int num = Mathf.Min(SystemInfo.processorCount, newHeight);
+			int cores = Mathf.Min(SystemInfo.processorCount, newHeight);
 			// Rows per thread; the last chunk takes the remainder, e.g. 100 rows on 3 cores gives
 			// 33, 33 and 34.
-			int num2 = newHeight / num;
+			int slice = newHeight / cores;
 			finishCount = 0;
 			if (mutex == null)
 			{
 				mutex = new Mutex(false);
 			}
-			if (num > 1)
+			if (cores > 1)
 			{
-				int num3 = 0;
-				for (num3 = 0; num3 < num - 1; num3++)
+				int i = 0;
+				for (i = 0; i < cores - 1; i++)
 				{
-					ThreadData parameter = new ThreadData(num2 * num3, num2 * (num3 + 1));
-					ParameterizedThreadStart start = PointScale;
-					Thread thread = new Thread(start);
-					thread.Start(parameter);
+					ThreadData threadData = new ThreadData(slice * i, slice * (i + 1));
+					Thread thread = new Thread(PointScale);
+					thread.Start(threadData);
 				}
-				ThreadData parameter2 = new ThreadData(num2 * num3, newHeight);
+				ThreadData threadData1 = new ThreadData(slice * i, newHeight);
 				// The calling thread handles the final chunk itself, then spins until every chunk,
 				// its own included, has counted in.
-				PointScale(parameter2);
-				while (finishCount < num)
+				PointScale(threadData1);
+				while (finishCount < cores)
 				{
 					Thread.Sleep(1);
 				}
@@ -109,11 +108,11 @@ public class PlayManager : MonoBehaviour
 			{
 				// Source row start: the scaled row index times source width, truncated toward
 				// zero.
-				int num = (int)(ratioY * (float)i) * w;
-				int num2 = i * w2;
+				int thisY = (int)(ratioY * i) * w;
+				int yw = i * w2;
 				for (int j = 0; j < w2; j++)
 				{
-					newColors[num2 + j] = texColors[(int)((float)num + ratioX * (float)j)];
+					newColors[yw + j] = texColors[(int)(thisY + ratioX * j)];
 				}
 			}
 			// finishCount is shared across threads, so the increment is done under the mutex.
