@@ -179,18 +179,18 @@ public class PlayManager : MonoBehaviour
 			{
 				// The first rewarded free-gift video ever gives 100 coins, later ones 60; the
 				// level name is recorded only to make the list non-empty.
-				int num = 60;
+				int coin = 60;
 				AdSave adSaved = AdSavedManager.Instance.adSaved;
 				if (adSaved.playFreeAds.Count == 0)
 				{
-					num = 100;
+					coin = 100;
 					adSaved.playFreeAds.Add(levelData.levelName, "true");
 				}
 				WindowManager.Instance.OpenWindow(WindowName.videoReward);
-				VideoRewardManager.Instance.coinNumber = num;
+				VideoRewardManager.Instance.coinNumber = coin;
 				VideoRewardManager.Instance.showTime = 2;
 				VideoRewardManager.Instance.coinTimes = 1;
-				UMengAnalyticesManager.Instance.Bonus(num, 8);
+				UMengAnalyticesManager.Instance.Bonus(coin, 8);
 				AdSavedManager.Instance.SaveAdData();
 				freeGiftCd = 10;
 				videoLoading.SetActive(false);
@@ -251,7 +251,7 @@ public class PlayManager : MonoBehaviour
 	private void Update()
 	{
 		// Hides the spinner once it has spun longer than loadCount seconds.
-		if (loadingTime > (float)loadCount)
+		if (loadingTime > loadCount)
 		{
 			beginLoading = false;
 			loadingTime = 0f;
@@ -275,23 +275,23 @@ public class PlayManager : MonoBehaviour
 		videoLoading = transform.Find("ButtonVideo/Image").gameObject;
 		transform.Find("ButtonVideo").GetComponent<Image>().sprite = ResourceManager.Instance.GetCommonSprite("rewardVideo_" + GameManager.Instance.gameSaved.language);
 		base.gameObject.GetComponent<Image>().sprite = ResourceManager.Instance.GetSprite("play_bg", 1001);
-		Image component = transform.Find("PanelWord").GetComponent<Image>();
-		Image component2 = transform.Find("PanelLetter").GetComponent<Image>();
-		component.enabled = false;
-		component2.enabled = false;
-		Sprite sprite = ResourceManager.Instance.GetSprite("play_answer_bg", 1001);
-		Sprite sprite2 = ResourceManager.Instance.GetSprite("play_letter_bg", 1001);
-		if (sprite)
+		Image panelWordBg = transform.Find("PanelWord").GetComponent<Image>();
+		Image panelLetterBg = transform.Find("PanelLetter").GetComponent<Image>();
+		panelWordBg.enabled = false;
+		panelLetterBg.enabled = false;
+		Sprite playAnswerBg = ResourceManager.Instance.GetSprite("play_answer_bg", 1001);
+		Sprite playLetterBg = ResourceManager.Instance.GetSprite("play_letter_bg", 1001);
+		if (playAnswerBg)
 		{
-			component.enabled = true;
-			component.sprite = sprite;
-			component.SetNativeSize();
+			panelWordBg.enabled = true;
+			panelWordBg.sprite = playAnswerBg;
+			panelWordBg.SetNativeSize();
 		}
-		if (sprite2)
+		if (playLetterBg)
 		{
-			component2.enabled = true;
-			component2.sprite = sprite2;
-			component2.SetNativeSize();
+			panelLetterBg.enabled = true;
+			panelLetterBg.sprite = playLetterBg;
+			panelLetterBg.SetNativeSize();
 		}
 	}
 
@@ -301,9 +301,9 @@ public class PlayManager : MonoBehaviour
 		{
 			UnityEngine.Object.Destroy(base.transform.Find("playLine").gameObject);
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Line"), base.transform) as GameObject;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.name = "playLine";
+		GameObject play = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Line"), base.transform) as GameObject;
+		play.transform.localScale = Vector3.one;
+		play.name = "playLine";
 	}
 
 	private void OnTransitionFinished()
@@ -316,11 +316,11 @@ public class PlayManager : MonoBehaviour
 
 	public void ShowPlayAd()
 	{
-		int num = int.Parse(levelData.levelName);
+		int levelNum = int.Parse(levelData.levelName);
 		GameSave gameSaved = GameManager.Instance.gameSaved;
 		// Order matters: each first-time popup starts play and returns, so at most one prompt or
 		// ad appears per level start.
-		if (num > 5)
+		if (levelNum > 5)
 		{
 			if (gameSaved.playNewGuide == 0)
 			{
@@ -328,10 +328,10 @@ public class PlayManager : MonoBehaviour
 				Play();
 				return;
 			}
-			if (num > 6 && gameSaved.dailyChallengeAlert == 0)
+			if (levelNum > 6 && gameSaved.dailyChallengeAlert == 0)
 			{
-				string text = "daily_saved_data_key";
-				if (PlayerPrefs.HasKey(text))
+				string saveKey = "daily_saved_data_key";
+				if (PlayerPrefs.HasKey(saveKey))
 				{
 					Debug.Log("每日挑战已开启并且过关某些关卡");
 				}
@@ -345,17 +345,17 @@ public class PlayManager : MonoBehaviour
 				}
 			}
 		}
-		if (num > 9 && !gameSaved.superHintGuide)
+		if (levelNum > 9 && !gameSaved.superHintGuide)
 		{
 			SuperHintManager.Instance.OpenSuperHint();
 			Play();
 		}
-		else if (num >= 11 && gameSaved.recommendTimes < 2)
+		else if (levelNum >= 11 && gameSaved.recommendTimes < 2)
 		{
 			WindowManager.Instance.OpenWindow(WindowName.recommendShop);
 			Play();
 		}
-		else if (num >= 15 && gameSaved.hours72StartTime.Year < 2018)
+		else if (levelNum >= 15 && gameSaved.hours72StartTime.Year < 2018)
 		{
 			TimeSpan timeSpan = DateTime.Now.Subtract(gameSaved.hours72StartTime);
 			if (timeSpan.Days >= 3 && gameSaved.hours72StartTime.Year >= 2018)
@@ -369,7 +369,7 @@ public class PlayManager : MonoBehaviour
 				Show72Hours();
 			}
 		}
-		else if (num <= 10)
+		else if (levelNum <= 10)
 		{
 			Play();
 		}
@@ -397,23 +397,23 @@ public class PlayManager : MonoBehaviour
 	private void DelayShowAds()
 	{
 		GameSave gameSaved = GameManager.Instance.gameSaved;
-		int num = int.Parse(levelData.levelName);
+		int levelNum = int.Parse(levelData.levelName);
 		if (gameSaved != null && gameSaved.finishLevelsCount >= 1)
 		{
 			// Every third level (names 2, 5, 8 ...) offers a rewarded video for 80 coins; others
 			// get an interstitial.
-			if (num % 3 == 2)
+			if (levelNum % 3 == 2)
 			{
 				ADManager.Instance.ShowAD(ADType.video, ADPosition.levelStart1, delegate(CallBackType ctype)
 				{
 					if (ctype == CallBackType.Rewarded)
 					{
-						int num2 = 80;
+						int coin = 80;
 						WindowManager.Instance.OpenWindow(WindowName.videoReward);
-						VideoRewardManager.Instance.coinNumber = num2;
+						VideoRewardManager.Instance.coinNumber = coin;
 						VideoRewardManager.Instance.showTime = 2;
 						VideoRewardManager.Instance.coinTimes = 1;
-						UMengAnalyticesManager.Instance.Bonus(num2, 8);
+						UMengAnalyticesManager.Instance.Bonus(coin, 8);
 						VideoRewardManager.Instance.callBack = delegate
 						{
 							// Coins are refreshed by the reward flow, so Play skips the header
@@ -495,8 +495,8 @@ public class PlayManager : MonoBehaviour
 			gameSaved.unfinishedLevelId = levelData.levelId;
 			GameManager.Instance.Save();
 		}
-		int num = int.Parse(levelData.levelName);
-		if (num == 9 && !gameSaved.freeGiftGuide)
+		int levelNum = int.Parse(levelData.levelName);
+		if (levelNum == 9 && !gameSaved.freeGiftGuide)
 		{
 			lettersManager.touchEnable = false;
 			base.transform.Find("ImageFreeShadow").gameObject.SetActive(value: true);
@@ -525,15 +525,15 @@ public class PlayManager : MonoBehaviour
 		MissionDataManager.Instance.finishedMission(MissionType.unlockLevels, 1);
 		DailyTaskDataManager.Instance.finishedDailyTask(DailyTaskType.unlockLevels, 1);
 		GameSave gameSaved = GameManager.Instance.gameSaved;
-		int num = 0;
-		int num2 = int.Parse(levelData.levelId);
+		int finishId = 0;
+		int curIndex = int.Parse(levelData.levelId);
 		if (gameSaved.finishedLevelId != string.Empty)
 		{
-			num = int.Parse(gameSaved.finishedLevelId);
+			finishId = int.Parse(gameSaved.finishedLevelId);
 		}
 		// Progress counts only on the first win of a level; replays leave saved progress
 		// untouched.
-		if (num2 > num)
+		if (curIndex > finishId)
 		{
 			if (gameSaved.hours72StartTime.Year >= 2018)
 			{
@@ -555,17 +555,16 @@ public class PlayManager : MonoBehaviour
 			gameSaved.finishedLevelId = levelData.levelId;
 			GameManager.Instance.Save();
 		}
-		Dictionary<string, PackData> dictionary = WordConfigManager.Instance.packsData;
+		Dictionary<string, PackData> packs = WordConfigManager.Instance.packsData;
 		LevelData nextLevelData;
 		// Last level of its pack with the whole pack now complete: the next level comes from the
 		// following theme id.
-		if (this.levelData.index == dictionary[this.levelData.themeId].levelsData.Count && dictionary[this.levelData.themeId].levelsData.Count == gameSaved.levelProgressInPacks[this.levelData.packIndex - 1])
+		if (this.levelData.index == packs[this.levelData.themeId].levelsData.Count && packs[this.levelData.themeId].levelsData.Count == gameSaved.levelProgressInPacks[this.levelData.packIndex - 1])
 		{
-			int key = int.Parse(this.levelData.themeId) + 1;
-			nextLevelData = WordConfigManager.Instance.GetLevelData(key.ToString(), (int.Parse(this.levelData.levelId) + 1).ToString());
+			nextLevelData = WordConfigManager.Instance.GetLevelData((int.Parse(this.levelData.themeId) + 1).ToString(), (int.Parse(this.levelData.levelId) + 1).ToString());
 			if (gameSaved.levelProgressInPacks[nextLevelData.packIndex - 1] == 0)
 			{
-				dictionary[this.levelData.themeId].finished = true;
+				packs[this.levelData.themeId].finished = true;
 				WindowManager.Instance.OpenWindow(WindowName.win);
 				WinManager.Instance.ShowEffect(isChapterFinished: true);
 				WinManager.Instance.ShowVideoUIAtIndexDouble(this.levelData.levelId);
@@ -574,7 +573,7 @@ public class PlayManager : MonoBehaviour
 			}
 			else
 			{
-				dictionary[this.levelData.themeId].finished = true;
+				packs[this.levelData.themeId].finished = true;
 				WindowManager.Instance.OpenWindow(WindowName.win);
 				WinManager.Instance.ShowEffect(isChapterFinished: true);
 				WinManager.Instance.ShowVideoUIAtIndexDouble(this.levelData.levelId);
@@ -587,7 +586,7 @@ public class PlayManager : MonoBehaviour
 			WindowManager.Instance.OpenWindow(WindowName.win);
 			WinManager.Instance.ShowEffect(isChapterFinished: false);
 			WinManager.Instance.ShowVideoUIAtIndexDouble(this.levelData.levelId);
-			WinManager.Instance.ShowSchedule(int.Parse(gameSaved.unfinishedLevelId) > int.Parse(this.levelData.levelId), isChapterFinished: false, this.levelData.index, dictionary[this.levelData.themeId].levelsData.Count);
+			WinManager.Instance.ShowSchedule(int.Parse(gameSaved.unfinishedLevelId) > int.Parse(this.levelData.levelId), isChapterFinished: false, this.levelData.index, packs[this.levelData.themeId].levelsData.Count);
 		}
 		if (gameSaved.superHintGuide && nextLevelData != null)
 		{
@@ -602,7 +601,7 @@ public class PlayManager : MonoBehaviour
 			nextLevelData = WordConfigManager.Instance.GetLevelDataByLevelId((int.Parse(this.levelData.levelId) + 1).ToString());
 			if (this.levelData.packIndex != nextLevelData.packIndex)
 			{
-				dictionary[this.levelData.themeId].finished = true;
+				packs[this.levelData.themeId].finished = true;
 			}
 		}
 		// After the win, levelData points at the next level for the next Play.
@@ -672,8 +671,8 @@ public class PlayManager : MonoBehaviour
 
 	public void Show72HoursLevelRed(bool show)
 	{
-		Transform transform = base.transform.Find("PanelDecorate/Button72Hours");
-		if (transform.gameObject.activeSelf)
+		Transform button72 = base.transform.Find("PanelDecorate/Button72Hours");
+		if (button72.gameObject.activeSelf)
 		{
 			base.transform.Find("PanelDecorate/Button72Hours/ImageRed").gameObject.SetActive(show);
 			LoginManager.Instance.ShowHours72LevelRed(show);
@@ -682,8 +681,8 @@ public class PlayManager : MonoBehaviour
 
 	public void Show72HoursPayRed(bool show)
 	{
-		Transform transform = base.transform.Find("PanelDecorate/ButtonPay");
-		if (transform.gameObject.activeSelf)
+		Transform button72 = base.transform.Find("PanelDecorate/ButtonPay");
+		if (button72.gameObject.activeSelf)
 		{
 			base.transform.Find("PanelDecorate/ButtonPay/ImageRed").gameObject.SetActive(show);
 			LoginManager.Instance.ShowHourd72PayRed(show);
@@ -701,33 +700,33 @@ public class PlayManager : MonoBehaviour
 			return;
 		}
 		// Splits remaining seconds into h:m:s, e.g. 90061 gives 25:01:01.
-		int num = (totalCount - count) / 3600;
-		int num2 = (totalCount - count - num * 3600) / 60;
-		int num3 = totalCount - count - num * 3600 - num2 * 60;
-		string text = string.Empty;
-		if (num < 10)
+		int hour = (totalCount - count) / 3600;
+		int min = (totalCount - count - hour * 3600) / 60;
+		int sec = totalCount - count - hour * 3600 - min * 60;
+		string time = string.Empty;
+		if (hour < 10)
 		{
-			text += "0";
+			time += "0";
 		}
-		text = text + num + ":";
-		if (num2 < 10)
+		time = time + hour + ":";
+		if (min < 10)
 		{
-			text += "0";
+			time += "0";
 		}
-		text = text + num2 + ":";
-		if (num3 < 10)
+		time = time + min + ":";
+		if (sec < 10)
 		{
-			text += "0";
+			time += "0";
 		}
-		text += num3;
+		time += sec;
 		// Under 24 hours left the timer turns red; nothing turns it back.
-		if (num < 24)
+		if (hour < 24)
 		{
 			hours72TimeText1.color = Color.red;
 			hours72TimeText2.color = Color.red;
 		}
-		hours72TimeText1.text = text;
-		hours72TimeText2.text = text;
+		hours72TimeText1.text = time;
+		hours72TimeText2.text = time;
 	}
 
 	public void OnClick72HoursPayButton()
