@@ -222,14 +222,14 @@ public class PlayNewPlayManager : MonoBehaviour
     /// </summary>
     public void ShowPlayAd()
     {
-        GameSave gameSave = SingletonBehaviour<GameManager>.Instance.gameSaved;
+        GameSave gameSave = GameManager.Instance.gameSaved;
         // All levels are done and no next level exists. This shows the finished window and
         // advances the unfinished id by one without playing.
         if (gameSave.playNewTotalLevelsCount == gameSave.playNewFinishLevelsCount && playNewLevelData == null)
         {
             WindowManager.Instance.OpenWindow(WindowName.finishedLevel);
             gameSave.playNewUnfinishedLevelId = (int.Parse(gameSave.playNewUnfinishedLevelId) + 1).ToString();
-            SingletonBehaviour<GameManager>.Instance.Save();
+            GameManager.Instance.Save();
             return;
         }
 
@@ -247,7 +247,7 @@ public class PlayNewPlayManager : MonoBehaviour
                 Play();
                 WindowManager.Instance.OpenWindow(WindowName.dailyAlert);
                 gameSave.dailyChallengeAlert = 1;
-                SingletonBehaviour<GameManager>.Instance.Save();
+                GameManager.Instance.Save();
                 return;
             }
         }
@@ -318,7 +318,7 @@ public class PlayNewPlayManager : MonoBehaviour
 
     private void DelayShowAds()
     {
-        GameSave gameSave = SingletonBehaviour<GameManager>.Instance.gameSaved;
+        GameSave gameSave = GameManager.Instance.gameSaved;
 
         int levelNum = int.Parse(playNewLevelData.levelName);
         if (gameSave != null && gameSave.playNewFinishLevelsCount >= 1)
@@ -387,7 +387,7 @@ public class PlayNewPlayManager : MonoBehaviour
         }
         isShow = true;
         beginLoading = false;
-        GameSave gameSave = SingletonBehaviour<GameManager>.Instance.gameSaved;
+        GameSave gameSave = GameManager.Instance.gameSaved;
         // The countdown is shown only while the offer has started (year 2018 or later) and fewer
         // than 3 whole days have passed.
         if (gameSave.hours72StartTime.Year >= 2018)
@@ -416,7 +416,7 @@ public class PlayNewPlayManager : MonoBehaviour
         if (int.Parse(gameSave.playNewUnfinishedLevelId) < int.Parse(playNewLevelData.levelId))
         {
             gameSave.playNewUnfinishedLevelId = playNewLevelData.levelId;
-            SingletonBehaviour<GameManager>.Instance.Save();
+            GameManager.Instance.Save();
         }
         
         SuperHintManager.Instance.levelId = playNewLevelData.levelId;
@@ -431,7 +431,7 @@ public class PlayNewPlayManager : MonoBehaviour
             transform.Find("ImageFreeShadow").gameObject.SetActive(true);
             transform.Find("ImageFinger").gameObject.SetActive(true);
             gameSave.freeGiftGuide = true;
-            SingletonBehaviour<GameManager>.Instance.Save();
+            GameManager.Instance.Save();
         }
     }
     
@@ -456,7 +456,7 @@ public class PlayNewPlayManager : MonoBehaviour
     /// </summary>
     private void ShowWin()
     {
-        GameSave gameSave = SingletonBehaviour<GameManager>.Instance.gameSaved;
+        GameSave gameSave = GameManager.Instance.gameSaved;
 
         MissionDataManager.Instance.finishedMission(MissionType.unlockPlayNewLevels, 1);
         DailyTaskDataManager.Instance.finishedDailyTask(DailyTaskType.unlockPlayNewLevels, 1);
@@ -495,7 +495,7 @@ public class PlayNewPlayManager : MonoBehaviour
             gameSave.playNewFinishLevelsCount++;
             gameSave.playNewFinishedPackId = playNewLevelData.themeId;
             gameSave.playNewFinishedLevelId = playNewLevelData.levelId;
-            SingletonBehaviour<GameManager>.Instance.Save();
+            GameManager.Instance.Save();
         }
         Dictionary<string, PlayNewPackData> packs = PlayNewConfigManager.Instance.packsData;
         PlayNewLevelData data;
@@ -539,7 +539,7 @@ public class PlayNewPlayManager : MonoBehaviour
         if (gameSave.superHintGuide && data != null)
         {
             gameSave.superHintFreeCount[data.levelId] = gameSave.superHintFreeTimes;
-            SingletonBehaviour<GameManager>.Instance.Save();
+            GameManager.Instance.Save();
         }
 
         playNewLevelData = data;
