@@ -50,9 +50,9 @@ public class PlayHeaderManager : MonoBehaviour
 		}
 		// Width of the canvas in reference units when height is scaled to 1920; e.g. a 1080x2160
 		// screen gives 960, so the text sits 960*0.5-214 = 266 units left of centre.
-		float num2 = Screen.width * 1920f / Screen.height;
-		num2 = num2 * 0.5f - 214f;
-		(addTextObj.transform as RectTransform).localPosition = new Vector3(0f - num2, -50f, 0f);
+		float width = Screen.width * 1920f / Screen.height;
+		width = width * 0.5f - 214f;
+		(addTextObj.transform as RectTransform).localPosition = new Vector3(-width, -50f, 0f);
 		// Duration scales with the current frame time, so at 60 fps the rise takes about 0.33 s
 		// and is longer on slower frames.
 		addTextObj.transform.DOLocalMoveY(40f, 20f * Time.deltaTime).OnComplete(delegate
