@@ -74,7 +74,7 @@ public class LettersManager : MonoBehaviour, IPointerDownHandler, IPointerEnterH
         ClearSelect();
         for (int i = 0; i < letter.Length; i++)
         {
-            GameObject item = Instantiate(letterItem, transform) as GameObject;
+            GameObject item = Instantiate(letterItem, transform);
             item.name = "Letter" + i;
             item.SetActive(true);
             item.transform.localScale = Vector3.one;

@@ -199,7 +199,7 @@ public class PlayNewPlayManager : MonoBehaviour
         {
             Destroy(transform.Find("playLine").gameObject);
         }
-        GameObject play = Instantiate(Resources.Load<GameObject>("Prefabs/Line"), transform) as GameObject;
+        GameObject play = Instantiate(Resources.Load<GameObject>("Prefabs/Line"), transform);
         play.transform.localScale = Vector3.one;
         play.name = "playLine";
     }

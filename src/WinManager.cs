@@ -51,7 +51,7 @@ public class WinManager : MonoBehaviour
         {
             for (int i = 0; i < 5; i++)
             {
-                GameObject item = (GameObject)Instantiate(fireworksObj, transform);
+                GameObject item = Instantiate(fireworksObj, transform);
                 item.transform.localScale = Vector3.one;
                 item.SetActive(false);
                 item.name = "fire" + i;
