@@ -422,10 +422,10 @@ public class PlayNewPlayManager : MonoBehaviour
         SuperHintManager.Instance.levelId = playNewLevelData.levelId;
         SuperHintManager.Instance.RefreshUI();
 
-        int levelName = int.Parse(playNewLevelData.levelName);
+        int levelNum = int.Parse(playNewLevelData.levelName);
         // The free-gift guide blocks letter input. It shows once, because the flag is saved
         // straight away.
-        if (levelName == 9 && gameSave.freeGiftGuide == false)
+        if (levelNum == 9 && gameSave.freeGiftGuide == false)
         {
             lettersManager.touchEnable = false;
             transform.Find("ImageFreeShadow").gameObject.SetActive(true);
