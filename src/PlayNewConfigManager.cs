@@ -66,7 +66,7 @@ public class PlayNewConfigManager : MonoBehaviour
 
     void Start()
     {
-        GameSave gameSaved = SingletonBehaviour<GameManager>.Instance.gameSaved;
+        GameSave gameSaved = GameManager.Instance.gameSaved;
 
         TextAsset text = Resources.Load<TextAsset>("Config/cross");
         string xmlText = text.text;

@@ -7,7 +7,7 @@ public class PlayNewGameManager : MonoBehaviour
 
     void Awake()
     {
-        var gameSaved = SingletonBehaviour<GameManager>.Instance.gameSaved;
+        var gameSaved = GameManager.Instance.gameSaved;
         PlayNewLevelData levelData;
         // 记录完成关卡
         if (gameSaved.playNewFinishedLevelId != string.Empty && gameSaved.playNewTotalLevelsCount > gameSaved.playNewFinishLevelsCount)
@@ -37,9 +37,9 @@ public class PlayNewGameManager : MonoBehaviour
         playManager.playNewLevelData = levelData;
         CutscenesManager.Instance.ShowCurtain(() =>
         {
-            SingletonBehaviour<ViewTransition>.Instance.ForwardTo(playManager.transform as RectTransform);
+            ViewTransition.Instance.ForwardTo(playManager.transform as RectTransform);
         });
         // Set right away, since ForwardTo runs only after the curtain callback.
-        SingletonBehaviour<ViewTransition>.Instance.currentView = playManager.transform as RectTransform;
+        ViewTransition.Instance.currentView = playManager.transform as RectTransform;
     }
 }

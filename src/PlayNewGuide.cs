@@ -16,7 +16,7 @@ public class PlayNewGuide : MonoBehaviour
         OnClickCloseButton();
         CutscenesManager.Instance.ShowCurtain(() =>
         {
-            SingletonBehaviour<ViewTransition>.Instance.ForwardTo(LoginManager.Instance.transform as RectTransform);
+            ViewTransition.Instance.ForwardTo(LoginManager.Instance.transform as RectTransform);
         });
     }
 

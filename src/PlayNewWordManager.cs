@@ -138,7 +138,7 @@ public class PlayNewWordManager : MonoBehaviour
     private IEnumerator ShowLetterAtIndex(int posIndex)
     {
         yield return new WaitForSeconds(0.3f);
-        int skinId = SingletonBehaviour<GameManager>.Instance.gameSaved.skinId;
+        int skinId = GameManager.Instance.gameSaved.skinId;
         string path = "Letter/";
         // Skin 1002 takes letter sprites from "WordLetter/", and skin 1005 takes them from
         // resource set 1004.

@@ -76,8 +76,8 @@ public class PlayNewWordsManager : MonoBehaviour {
             // streak pays nothing, the second pays 1 and the sixth or any later one pays 5. An
             // already finished level never pays.
             int rewardNum = (continuityNum - 1) > 5 ? 5 : (continuityNum - 1);
-            SingletonBehaviour<GameManager>.Instance.gameSaved.gold += rewardNum;
-            SingletonBehaviour<GameManager>.Instance.Save();
+            GameManager.Instance.gameSaved.gold += rewardNum;
+            GameManager.Instance.Save();
 
             UMengAnalyticesManager.Instance.Bonus(rewardNum, 5);
             MissionDataManager.Instance.finishedMission(MissionType.getCoins, rewardNum);
@@ -179,12 +179,12 @@ public class PlayNewWordsManager : MonoBehaviour {
     public void CreateWords(PlayNewLevelData data) {
         ClearData();
         transform.parent.Find("PanelHeader/ButtonBox").localRotation = Quaternion.Euler(0, 0, 0);
-        if (SingletonBehaviour<GameManager>.Instance.gameSaved.playNewExtraWord.Count >= 5) {
+        if (GameManager.Instance.gameSaved.playNewExtraWord.Count >= 5) {
             transform.parent.Find("PanelHeader/ButtonBox/Image").gameObject.SetActive(true);
         }
         answers = new Dictionary<string, Answer>(data.answers);
         levelData = data;
-        GameSave saveData = SingletonBehaviour<GameManager>.Instance.gameSaved;
+        GameSave saveData = GameManager.Instance.gameSaved;
         // An empty finished id means no level is finished yet. Otherwise both ids must parse as
         // integers, and this level counts as finished when its id is no higher than the saved one.
         isFinished = saveData.playNewFinishedLevelId == string.Empty ? false : int.Parse(levelData.levelId) <= int.Parse(saveData.playNewFinishedLevelId);
@@ -202,7 +202,7 @@ public class PlayNewWordsManager : MonoBehaviour {
             // There is one slot per answer, indexed by Answer.index. A value of 0 means not yet
             // found and 1 means found.
             saveData.playNewWords.Add(levelData.levelId, new int[levelData.answers.Count]);
-            SingletonBehaviour<GameManager>.Instance.Save();
+            GameManager.Instance.Save();
         }
 
         //获取转置字母的长和转置字母的高
@@ -333,7 +333,7 @@ public class PlayNewWordsManager : MonoBehaviour {
         if (ws.Length <= 0) {
             return;
         }
-        GameSave saveData = SingletonBehaviour<GameManager>.Instance.gameSaved;
+        GameSave saveData = GameManager.Instance.gameSaved;
         // The answer key and the wordList key are both the answer string, so a found answer always
         // has a manager.
         if (answers.ContainsKey(ws)) {
@@ -353,7 +353,7 @@ public class PlayNewWordsManager : MonoBehaviour {
                 // Progress is saved after CheckWord, so words completed by crossings inside
                 // CheckWord are saved by their own recursive SpellTheWord calls.
                 saveData.playNewWords[levelData.levelId][manager.wordItem.answer.index] = 1;
-                SingletonBehaviour<GameManager>.Instance.Save();
+                GameManager.Instance.Save();
                 MissionDataManager.Instance.finishedMission(MissionType.spellWords, 1);
             } else {
                 SpellManager.Instance.SpellAlreadyFound();
@@ -381,7 +381,7 @@ public class PlayNewWordsManager : MonoBehaviour {
                 // found" and keeps the streak.
                 if (!saveData.playNewExtraWord.Contains(ws)) {
                     saveData.playNewExtraWord.Add(ws);
-                    SingletonBehaviour<GameManager>.Instance.Save();
+                    GameManager.Instance.Save();
 
                     MissionDataManager.Instance.finishedMission(MissionType.extraWords, 1);
                     DailyTaskDataManager.Instance.finishedDailyTask(DailyTaskType.extraWords, 1);
@@ -566,7 +566,7 @@ public class PlayNewWordsManager : MonoBehaviour {
             AlertManager.Instance.OnInitWithInfo(LanguageManager.Instance.GetString("watch_free_video"),
                             LanguageManager.Instance.GetString("close"), LanguageManager.Instance.GetString("watch"), () => {
                                 WindowManager.Instance.CloseWindow(WindowName.alert);
-                                GameSave gameSaved = SingletonBehaviour<GameManager>.Instance.gameSaved;
+                                GameSave gameSaved = GameManager.Instance.gameSaved;
                                 string insertedRateStr = ADManager.Instance.adConfigData[ADPosition.freeGiftInsert].rate;
                                 // Closing the offer may show an interstitial instead, once enough
                                 // levels are finished and the player has not bought no-ads.
@@ -577,8 +577,8 @@ public class PlayNewWordsManager : MonoBehaviour {
                                 WindowManager.Instance.CloseWindow(WindowName.alert);
                                 ADManager.Instance.ShowAD(ADType.video, ADPosition.hint, (CallBackType ctype) => {
                                     if (ctype == CallBackType.Rewarded) {
-                                        SingletonBehaviour<GameManager>.Instance.gameSaved.gold += 50;
-                                        SingletonBehaviour<GameManager>.Instance.Save();
+                                        GameManager.Instance.gameSaved.gold += 50;
+                                        GameManager.Instance.Save();
 
                                         UMengAnalyticesManager.Instance.Bonus(50, 8);
 
@@ -611,7 +611,7 @@ public class PlayNewWordsManager : MonoBehaviour {
         // The flag blocks repeat taps while a hint is flying. It is set back either when coins run
         // short or when the hint animation completes.
         hintEnabled = false;
-        if (SingletonBehaviour<GameManager>.Instance.gameSaved.gold < SingletonBehaviour<GameManager>.Instance.gameSaved.hintPrice) {
+        if (GameManager.Instance.gameSaved.gold < GameManager.Instance.gameSaved.hintPrice) {
             hintEnabled = true;
             this.OpenCoinSource();
         } else {
@@ -646,7 +646,7 @@ public class PlayNewWordsManager : MonoBehaviour {
     /// </summary>
     private void AddHintAnimation(PlayNewWordManager wManager, string posStr, string hintKey) {
         int posIndex = wManager.lettersPos[posStr];
-        int hintPrice = SingletonBehaviour<GameManager>.Instance.gameSaved.hintPrice;
+        int hintPrice = GameManager.Instance.gameSaved.hintPrice;
         float taskTime = 20 * Time.deltaTime;
         RectTransform footTR = transform.parent.Find("PanelBottom") as RectTransform;
         RectTransform buttonHintTR = footTR.Find("ButtonHint") as RectTransform;
@@ -689,8 +689,8 @@ public class PlayNewWordsManager : MonoBehaviour {
 
             // Coins are charged only after the animation ends. The hint price is read when the
             // hint starts, so a later price change does not affect it.
-            SingletonBehaviour<GameManager>.Instance.gameSaved.gold -= hintPrice;
-            SingletonBehaviour<GameManager>.Instance.Save();
+            GameManager.Instance.gameSaved.gold -= hintPrice;
+            GameManager.Instance.Save();
             PlayHeaderManager.Instance.AddCoinEffect(-hintPrice);
             PlayHeaderManager.Instance.RefreshCoin();
             UMengAnalyticesManager.Instance.UseCoin(hintPrice, "PlayHint");

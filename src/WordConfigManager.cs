@@ -24,7 +24,7 @@ public class WordConfigManager : MonoBehaviour
 	/// </summary>
 	private void LoadCondigData()
 	{
-		GameManager gs = SingletonBehaviour<GameManager>.Instance;
+		GameManager gs = GameManager.Instance;
 
 		string path = Resources.Load<TextAsset> ("Config/wordconfig").text;
 
