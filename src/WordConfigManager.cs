@@ -24,56 +24,56 @@ public class WordConfigManager : MonoBehaviour
 	/// </summary>
 	private void LoadCondigData()
 	{
-		GameManager gs = GameManager.Instance;
+		GameManager gameManager = GameManager.Instance;
 
-		string path = Resources.Load<TextAsset> ("Config/wordconfig").text;
+		string xmlText = Resources.Load<TextAsset> ("Config/wordconfig").text;
 
 		SecurityParser parser = new SecurityParser();
-		parser.LoadXml(path);
+		parser.LoadXml(xmlText);
 		SecurityElement rootTag = parser.ToXml();
 		packsData = new Dictionary<string, PackData> ();
-		foreach (SecurityElement packTag in rootTag.Children)
+		foreach (SecurityElement element in rootTag.Children)
 		{
-			if (packTag.Tag.Equals("table"))
+			if (element.Tag.Equals("table"))
 			{
 				LevelData ld = new LevelData ();
 
-				ld.themeName = packTag.Attribute ("ChapterName");
-				ld.themeId = packTag.Attribute ("ChapterId");
-				ld.levelId = packTag.Attribute ("LevelId");
+				ld.themeName = element.Attribute ("ChapterName");
+				ld.themeId = element.Attribute ("ChapterId");
+				ld.levelId = element.Attribute ("LevelId");
 
-				ld.levelName = packTag.Attribute ("LevelName");
-				ld.letterId = packTag.Attribute ("LettersId");
-				ld.answerId = packTag.Attribute ("AnswerId");
-				string s1 = packTag.Attribute ("Letters");
-				ld.letter = s1.ToLower();
-				string s = packTag.Attribute ("Answer");
-				s = s.ToLower ();
+				ld.levelName = element.Attribute ("LevelName");
+				ld.letterId = element.Attribute ("LettersId");
+				ld.answerId = element.Attribute ("AnswerId");
+				string letter = element.Attribute ("Letters");
+				ld.letter = letter.ToLower();
+				string answerStr = element.Attribute ("Answer");
+				answerStr = answerStr.ToLower ();
 				// Answers are comma-separated; single-letter answers are logged as config errors
 				// but still kept.
-				ld.answers = s.Split (',');
+				ld.answers = answerStr.Split (',');
 
 				ld.answerNum = ld.answers.Length;
 				
 				for (int i = 0; i < ld.answers.Length; i++) {
 					
 					if (ld.answers [i].Length < 2) {
-						Debug.LogError (ld.levelId + " , " + s);
+						Debug.LogError (ld.levelId + " , " + answerStr);
 					}
 				}
 
-				if (packTag.Attribute ("RewardWord") != null && packTag.Attribute ("RewardWord").Length > 0) {
-					ld.rewardWord = packTag.Attribute ("RewardWord").Split (',');
+				if (element.Attribute ("RewardWord") != null && element.Attribute ("RewardWord").Length > 0) {
+					ld.rewardWord = element.Attribute ("RewardWord").Split (',');
 
 					// RewardWord entries are expected to pair one-to-one with answers; a count
 					// mismatch is only logged.
 					if(ld.answers.Length != ld.rewardWord.Length)
 					{
-						Debug.LogError (ld.levelId + " , " + s+ " , " + packTag.Attribute ("RewardWord"));
+						Debug.LogError (ld.levelId + " , " + answerStr+ " , " + element.Attribute ("RewardWord"));
 					}
 				}
-				if (packTag.Attribute ("ExtraWord") != null && packTag.Attribute ("ExtraWord").Length > 0) {
-					ld.extraWord = packTag.Attribute ("ExtraWord").Split (',');
+				if (element.Attribute ("ExtraWord") != null && element.Attribute ("ExtraWord").Length > 0) {
+					ld.extraWord = element.Attribute ("ExtraWord").Split (',');
 
 				}
 
@@ -107,8 +107,8 @@ public class WordConfigManager : MonoBehaviour
 		}
 		// Progress is sized only for an empty save; packs added later do not grow an existing
 		// array.
-		if (gs.gameSaved.levelProgressInPacks == null||gs.gameSaved.levelProgressInPacks.Length == 0) {
-			gs.gameSaved.levelProgressInPacks = new int[packsData.Count];
+		if (gameManager.gameSaved.levelProgressInPacks == null||gameManager.gameSaved.levelProgressInPacks.Length == 0) {
+			gameManager.gameSaved.levelProgressInPacks = new int[packsData.Count];
 		}
 
 	}
