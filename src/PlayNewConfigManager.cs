@@ -82,13 +82,13 @@ public class PlayNewConfigManager : MonoBehaviour
             // because of unknow error in XmlDocument,using securityparser to read xml game data
             if (element.Tag.Equals("table"))
             {
-                PlayNewLevelData levelsData = new PlayNewLevelData();
-                levelsData.themeName = element.Attribute("Chapter");
-                levelsData.themeId = element.Attribute("ChapterId");
-                levelsData.levelId = element.Attribute("LevelId");
-                levelsData.levelName = element.Attribute("Level");
+                PlayNewLevelData levelData = new PlayNewLevelData();
+                levelData.themeName = element.Attribute("Chapter");
+                levelData.themeId = element.Attribute("ChapterId");
+                levelData.levelId = element.Attribute("LevelId");
+                levelData.levelName = element.Attribute("Level");
                 string letter = element.Attribute("Letters");
-                levelsData.letter = letter.ToLower();
+                levelData.letter = letter.ToLower();
 
                 // Reads Answer1, Answer2 and so on until the first missing or empty one, so a gap
                 // hides all later answers. At most 98 are read.
@@ -98,24 +98,24 @@ public class PlayNewConfigManager : MonoBehaviour
                     if (element.Attribute(answerName) != null && element.Attribute(answerName).Length > 0)
                     {
                         string answerStr = element.Attribute(answerName);
-                        string[] ansinfot = answerStr.Split(',');
+                        string[] answerInfo = answerStr.Split(',');
                         // Format is "word,x,y,dir". A malformed entry is skipped, which leaves a
                         // gap in the index values.
-                        if (ansinfot.Length != 4)
+                        if (answerInfo.Length != 4)
                         {
-                            Debug.LogError("答案配表出错，长度有问题" + levelsData.levelId);
+                            Debug.LogError("答案配表出错，长度有问题" + levelData.levelId);
                             continue;
                         }
                         // int.Parse throws on bad coordinates and stops the whole load.
-                        Answer answer = new Answer(levelsData.answers.Count, ansinfot[0], int.Parse(ansinfot[1]), int.Parse(ansinfot[2]), ansinfot[3]);
+                        Answer answer = new Answer(levelData.answers.Count, answerInfo[0], int.Parse(answerInfo[1]), int.Parse(answerInfo[2]), answerInfo[3]);
                         // A duplicate word is logged and skipped.
-                        if (levelsData.answers.ContainsKey(ansinfot[0]))
+                        if (levelData.answers.ContainsKey(answerInfo[0]))
                         {
-                            Debug.LogError(levelsData.themeId + " , " + ansinfot[0]);
+                            Debug.LogError(levelData.themeId + " , " + answerInfo[0]);
                             continue;
                         }
-                        levelsData.answers.Add(ansinfot[0], answer);
-                        levelsData.answerNum++;
+                        levelData.answers.Add(answerInfo[0], answer);
+                        levelData.answerNum++;
                     }
                     else
                     {
@@ -124,9 +124,9 @@ public class PlayNewConfigManager : MonoBehaviour
                 }
 
                 // Only logs words that share a start cell and direction; loading carries on.
-                foreach (KeyValuePair<string, Answer> answerkvp in levelsData.answers)
+                foreach (KeyValuePair<string, Answer> answerkvp in levelData.answers)
                 {
-                    foreach (KeyValuePair<string, Answer> answerkvp2 in levelsData.answers)
+                    foreach (KeyValuePair<string, Answer> answerkvp2 in levelData.answers)
                     {
                         if (answerkvp.Key == answerkvp2.Key)
                         {
@@ -137,7 +137,7 @@ public class PlayNewConfigManager : MonoBehaviour
                             && answerkvp.Value.y == answerkvp2.Value.y
                             && answerkvp.Value.direction == answerkvp2.Value.direction)
                         {
-                            Debug.LogError("答案配表出错，有相同位置的单词" + levelsData.levelId);
+                            Debug.LogError("答案配表出错，有相同位置的单词" + levelData.levelId);
                         }
 
                     }
@@ -145,31 +145,31 @@ public class PlayNewConfigManager : MonoBehaviour
 
                 if (element.Attribute("ExtraWord") != null && element.Attribute("ExtraWord").Length > 0)
                 {
-                    levelsData.extraWord = element.Attribute("ExtraWord").Split(',');
+                    levelData.extraWord = element.Attribute("ExtraWord").Split(',');
                 }
 
-                levelsData.finished = false;
+                levelData.finished = false;
                 // Packs are grouped by ChapterId. Level index is its 1-based order within the
                 // pack, and pack index is its order of first appearance.
-                if (packsData.ContainsKey(levelsData.themeId))
+                if (packsData.ContainsKey(levelData.themeId))
                 {
-                    levelsData.index = packsData[levelsData.themeId].levelsData.Count + 1;
-                    packsData[levelsData.themeId].levelsData.Add(levelsData.levelId, levelsData);
+                    levelData.index = packsData[levelData.themeId].levelsData.Count + 1;
+                    packsData[levelData.themeId].levelsData.Add(levelData.levelId, levelData);
                 }
                 else
                 {
-                    levelsData.index = 1;
+                    levelData.index = 1;
                     PlayNewPackData packData = new PlayNewPackData();
                     packData.index = packsData.Count + 1;
-                    packData.theme = levelsData.themeName;
-                    packData.themeId = levelsData.themeId;
-                    packData.letter = levelsData.letter;
+                    packData.theme = levelData.themeName;
+                    packData.themeId = levelData.themeId;
+                    packData.letter = levelData.letter;
                     packData.finished = false;
                     packData.levelsData = new Dictionary<string, PlayNewLevelData>();
-                    packData.levelsData.Add(levelsData.levelId, levelsData);
+                    packData.levelsData.Add(levelData.levelId, levelData);
                     packsData.Add(packData.themeId, packData);
                 }
-                levelsData.packIndex = packsData[levelsData.themeId].index;
+                levelData.packIndex = packsData[levelData.themeId].index;
                 totalLevelsCount++;
             }
         }
