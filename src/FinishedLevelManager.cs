@@ -20,10 +20,10 @@ public class FinishedLevelManager : MonoBehaviour
         }
         clicked = true;
 
-        float width = ((float)Screen.width) / ((float)Screen.height) * 1920f;
-        float editorWidth = width * 0.5f - 92;
+        float width = (float)Screen.width / Screen.height * 1920f;
+        float posXPerScreen = width * 0.5f - 92;
 
-        WindowManager.Instance.ShowCoinEffect(new Vector3(0f, 0f, 0f), new Vector3(-editorWidth, 890f, 0f), () =>
+        WindowManager.Instance.ShowCoinEffect(new Vector3(0f, 0f, 0f), new Vector3(-posXPerScreen, 890f, 0f), () =>
         {
             PlayHeaderManager.Instance.AddCoinEffect(100);
             PlayHeaderManager.Instance.RefreshCoin();
