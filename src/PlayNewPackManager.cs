@@ -202,10 +202,9 @@ public class PlayNewPackManager : MonoBehaviour {
         {
             LevelItem levelItem = Instantiate<LevelItem>(this.levelItem, item.transform.parent);
             levelItem.transform.localScale = Vector3.one;
-            var temp = levelItem;
             string levelItemTitle = LanguageManager.Instance.GetString("level") + levelData.Value.levelName;
             levelItem.titleText.text = levelItemTitle;
-            temp.name = levelItemTitle;
+            levelItem.name = levelItemTitle;
             levelItem.onClick = OnClickLevelItem;
             levelItem.playNewData = levelData.Value;
 
