@@ -504,8 +504,8 @@ public class PlayNewWordsManager : MonoBehaviour {
         hintEffectObj.name = "hintEffect";
         hintEffectObj.transform.localPosition = new Vector3(-50, 0, 0);
         RectTransform headerTR = transform.parent.Find("PanelHeader") as RectTransform;
-        RectTransform buttonHintTR = headerTR.Find("ButtonBox") as RectTransform;
-        Vector3 targetPos = new Vector3(headerTR.localPosition.x + buttonHintTR.localPosition.x - 50, headerTR.localPosition.y + buttonHintTR.localPosition.y, 0f);
+        RectTransform buttonBoxTR = headerTR.Find("ButtonBox") as RectTransform;
+        Vector3 targetPos = new Vector3(headerTR.localPosition.x + buttonBoxTR.localPosition.x - 50, headerTR.localPosition.y + buttonBoxTR.localPosition.y, 0f);
         hintEffectObj.transform.DOLocalMove(targetPos, taskTime).OnComplete(() => {
             Destroy(hintEffectObj);
             xuanwoRect.gameObject.SetActive(true);
