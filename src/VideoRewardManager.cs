@@ -71,8 +71,8 @@ public class VideoRewardManager : MonoBehaviour
 
 	public void OnClickClaimButton()
 	{
-		SingletonBehaviour<GameManager>.Instance.gameSaved.gold += coinNumber;
-		SingletonBehaviour<GameManager>.Instance.Save ();
+		GameManager.Instance.gameSaved.gold += coinNumber;
+		GameManager.Instance.Save ();
 
 		// Converts screen width to canvas units at a 1920 reference height; half of it minus 92 is
 		// the x of the coin counter at the top-left.
