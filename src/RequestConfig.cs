@@ -17,7 +17,7 @@ public class RequestConfig
         get
         {
             // @id优先使用本地保存的
-            string deviceId = SingletonBehaviour<GameManager>.Instance.gameSaved.deviceId;
+            string deviceId = GameManager.Instance.gameSaved.deviceId;
             if(deviceId != null && deviceId != string.Empty && deviceId.Length > 0)
             {
                 Debug.Log("优先本地保存的:"+ deviceId);
@@ -41,8 +41,8 @@ public class RequestConfig
             + string.Format("{0:X}", Convert.ToInt64(timeStamp)) + "-"
             + string.Format("{0:X}", Convert.ToInt64(Time.time * 1000000))+ "-"
             + string.Format("{0:X}", r.Next(1000000000));
-            SingletonBehaviour<GameManager>.Instance.gameSaved.deviceId = deviceId;
-            SingletonBehaviour<GameManager>.Instance.Save();
+            GameManager.Instance.gameSaved.deviceId = deviceId;
+            GameManager.Instance.Save();
             Debug.Log("本地没有保存，获取不到设备唯一表示，自己生成一个:"+ deviceId);
             return deviceId;
         }
