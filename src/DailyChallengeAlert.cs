@@ -31,12 +31,12 @@ public class DailyChallengeAlert : MonoBehaviour
 		} else {
 			CutscenesManager.Instance.ShowCurtain (()=>
 				{
-					SingletonBehaviour<ViewTransition>.Instance.ForwardTo (
+					ViewTransition.Instance.ForwardTo (
 						(LoginManager.Instance.transform as RectTransform));
 					DailyChallengeManager.Instance.OpenWindow (DailyName.daily);
 					// Flagged as seen and saved so the alert is not shown again.
-					SingletonBehaviour<GameManager>.Instance.gameSaved.dailyChallengeAlert = 1;
-					SingletonBehaviour<GameManager>.Instance.Save ();
+					GameManager.Instance.gameSaved.dailyChallengeAlert = 1;
+					GameManager.Instance.Save ();
 
 					WindowManager.Instance.OpenWindow (WindowName.signReward);
 					List<string> rewardList = new List<string>(); 

@@ -113,8 +113,8 @@ public class DailyTaskManager : MonoBehaviour
     void OnClickItem(MissionItem item)
     {
         var coinNum = int.Parse(item.taskData.taskReward);
-        SingletonBehaviour<GameManager>.Instance.gameSaved.gold += coinNum;
-        SingletonBehaviour<GameManager>.Instance.Save();
+        GameManager.Instance.gameSaved.gold += coinNum;
+        GameManager.Instance.Save();
         Vector3 startPos = new Vector3(280, item.transform.localPosition.y - 100 + scrollRect.content.transform.localPosition.y + 655);
         float x = Screen.width * 1920f / Screen.height;
         x = x * 0.5f - 92f;

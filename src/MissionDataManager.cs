@@ -142,7 +142,7 @@ public class MissionDataManager : MonoBehaviour
         // exists.
         if (string.IsNullOrEmpty(json))
         {
-            var gameSaved = SingletonBehaviour<GameManager>.Instance.gameSaved;
+            var gameSaved = GameManager.Instance.gameSaved;
             if (gameSaved.finishLevelsCount > 0)
             {
                 // Seeds finished levels plus one, e.g. 12 finished levels gives 13.

@@ -132,8 +132,8 @@ public class MissionManager : MonoBehaviour
         var coinNum = int.Parse(item.data.missionReward);
         // Gold is saved before the effect plays, so the reward holds even if the animation never
         // finishes.
-        SingletonBehaviour<GameManager>.Instance.gameSaved.gold += coinNum;
-        SingletonBehaviour<GameManager>.Instance.Save();
+        GameManager.Instance.gameSaved.gold += coinNum;
+        GameManager.Instance.Save();
         Vector3 startPos = new Vector3(280, item.transform.localPosition.y - 100 + scrollRect.content.transform.localPosition.y + 655);
         // Target x scales with the screen aspect against a 1920 height, placing the effect near
         // the coin counter.
