@@ -16,8 +16,6 @@ public class DailyChallengeAlert : MonoBehaviour
 		WindowManager.Instance.CloseWindow (WindowName.dailyAlert);
 	}
 
-	private static Action fs;
-
 	public void OnClickRewardsButton()
 	{
 		UMengAnalyticesManager.Instance.DailyChallengeGuideTry ();
