@@ -61,11 +61,11 @@ public class DailyRewardManager : MonoBehaviour {
 				GameManager.Instance.Save ();
 				MissionDataManager.Instance.finishedMission (MissionType.getThemePieces, (int)boxReward);
 				UMengAnalyticesManager.Instance.Bonus (reward, 9);
-				float wordsWidth = Screen.width * 1920f / Screen.height;
-				wordsWidth = wordsWidth * 0.5f - 92;
+				float x = Screen.width * 1920f / Screen.height;
+				x = x * 0.5f - 92;
 				WindowManager.Instance.ShowCoinEffect (
 					new Vector3 (0, 0, 0), 
-					new Vector3 (-wordsWidth, 890, 0), 
+					new Vector3 (-x, 890, 0), 
 					() => {
 						// Each header exists only once its play screen has been opened.
 						if (PlayHeaderManager.Instance) PlayHeaderManager.Instance.AddCoinEffect ((int)reward);
