@@ -91,7 +91,7 @@ public class DailyConfig {
 		dailysData = new Dictionary<string, DailyChallengeData> ();
 		foreach (SecurityElement _Element in _SecurityElement.Children) {
 			if (_Element.Tag.Equals ("table")) {
-				DailyLevelData dateData = new DailyLevelData {
+				DailyLevelData levelData = new DailyLevelData {
 					challengeName = _Element.Attribute ("DailyChallengeName"),
 					challengeId = _Element.Attribute ("DailyChallengeId"),
 					levelId = _Element.Attribute ("DailyChallengeLevelId"),
@@ -101,26 +101,26 @@ public class DailyConfig {
 					answerId = _Element.Attribute ("DailyChallengeAnswerId"),
 				};
 				string _answer = _Element.Attribute ("Answer");
-				dateData.answers = _answer.Split (',');
-				dateData.answerNum = dateData.answers.Length;
-				dateData.finished = false;
-				if (dailysData.ContainsKey(dateData.challengeId)) {
-					dateData.index = dailysData [dateData.challengeId].levelsData.Count + 1;
-					dailysData [dateData.challengeId].levelsData.Add (dateData.levelId, dateData);
+				levelData.answers = _answer.Split (',');
+				levelData.answerNum = levelData.answers.Length;
+				levelData.finished = false;
+				if (dailysData.ContainsKey(levelData.challengeId)) {
+					levelData.index = dailysData [levelData.challengeId].levelsData.Count + 1;
+					dailysData [levelData.challengeId].levelsData.Add (levelData.levelId, levelData);
 				} else {
-					dateData.index = 1;
+					levelData.index = 1;
 					DailyChallengeData challengeData = new DailyChallengeData {
 						index = dailysData.Count + 1,
-						theme = dateData.challengeName,
-						themeId = dateData.challengeId,
-						letter = dateData.letter,
+						theme = levelData.challengeName,
+						themeId = levelData.challengeId,
+						letter = levelData.letter,
 						finished = false,
 						levelsData = new Dictionary<string, DailyLevelData>()
 					};
-					challengeData.levelsData.Add (dateData.levelId, dateData);
-					dailysData.Add (dateData.challengeId, challengeData);
+					challengeData.levelsData.Add (levelData.levelId, levelData);
+					dailysData.Add (levelData.challengeId, challengeData);
 				}
-				dateData.packIndex = dailysData.Count;
+				levelData.packIndex = dailysData.Count;
 			}
 		}
 	}
