@@ -82,9 +82,9 @@ public class GameManager : SingletonBehaviour<GameManager>
             uuid = gameSaved.uid;
             Dictionary<string, PackData> packsData = WordConfigManager.Instance.packsData;
 
-            int num = 0;// log x/16 数目
+            int finishLevelsCount = 0;// log x/16 数目
             // Entry i is the progress in pack 10001+i, and the loop stops at the first zero.
-            // Example: with 20 levels in pack 10001, the array [20, 5, 0] gives num 25,
+            // Example: with 20 levels in pack 10001, the array [20, 5, 0] gives finishLevelsCount 25,
             // finishedPackId "10002", finishedLevelId "100025" and unfinishedLevelId "100026".
             for (int i = 0; i < gameSaved.levelProgressInPacks.Length; i++)
             {
@@ -100,7 +100,7 @@ public class GameManager : SingletonBehaviour<GameManager>
                 // cleared.
                 if (gameSaved.levelProgressInPacks[i] > packsData[packId].levelsData.Count)//多出来的情况 应该处理，防止bug
                 {
-                    num += packsData[packId].levelsData.Count;
+                    finishLevelsCount += packsData[packId].levelsData.Count;
                     gameSaved.levelProgressInPacks[i] = packsData[packId].levelsData.Count;
                     gameSaved.words.Clear();
                 }
@@ -112,20 +112,20 @@ public class GameManager : SingletonBehaviour<GameManager>
                     {
                         Debug.LogError("出错了" + gameSaved.levelProgressInPacks[i] + " , " + packsData[packId].levelsData.Count);
                     }
-                    num += gameSaved.levelProgressInPacks[i];
+                    finishLevelsCount += gameSaved.levelProgressInPacks[i];
                 }
                 else
                 {
-                    num += packsData[packId].levelsData.Count;
+                    finishLevelsCount += packsData[packId].levelsData.Count;
                 }
 
                 //计算应该进入第几个
                 if (gameSaved.levelProgressInPacks.Length - 1 > i && gameSaved.levelProgressInPacks[i + 1] == 0)
                 {
-                    gameSaved.finishLevelsCount = num;
+                    gameSaved.finishLevelsCount = finishLevelsCount;
                     gameSaved.finishedPackId = packId;
-                    gameSaved.finishedLevelId = (100000 + num).ToString();
-                    gameSaved.unfinishedLevelId = (100001 + num).ToString();
+                    gameSaved.finishedLevelId = (100000 + finishLevelsCount).ToString();
+                    gameSaved.unfinishedLevelId = (100001 + finishLevelsCount).ToString();
                 }
             }
         }
