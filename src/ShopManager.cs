@@ -38,16 +38,16 @@ public class ShopManager : MonoBehaviour, IStoreListener
 
         GameSave save = GameManager.Instance.gameSaved;
         RectTransform content = scrollRect.content;
-        float allTY = 0;
+        float offsetY = 0;
         for (int i = 0; i < shopProducts.Count; i++)
         {
             ShopData shopData = shopProducts[i];
 
-            ShopItem item = (ShopItem)Instantiate(shopItem, content);
+            ShopItem item = Instantiate(shopItem, content);
             item.transform.localScale = Vector3.one;
             item.name = "product" + i;
             item.data = shopData;
-            int goodsId = i;
+            int index = i;
 
             if (i < 2)
             {
@@ -84,7 +84,7 @@ public class ShopManager : MonoBehaviour, IStoreListener
                 }
                 else
                 {
-                    item.recommendBuyButton.onClick.AddListener(() => { OnClickBuyButtonAtIndex(goodsId); });
+                    item.recommendBuyButton.onClick.AddListener(() => { OnClickBuyButtonAtIndex(index); });
                 }
             }
             else if (i >= 2 && i < 6)
@@ -127,7 +127,7 @@ public class ShopManager : MonoBehaviour, IStoreListener
                 }
                 else
                 {
-                    item.discountBuyBtn.onClick.AddListener(() => { OnClickBuyButtonAtIndex(goodsId); });
+                    item.discountBuyBtn.onClick.AddListener(() => { OnClickBuyButtonAtIndex(index); });
                 }
 
                 if (i == 5)
@@ -186,17 +186,17 @@ public class ShopManager : MonoBehaviour, IStoreListener
                 }
                 else
                 {
-                    item.buyButton.onClick.AddListener(() => { OnClickBuyButtonAtIndex(goodsId); });
+                    item.buyButton.onClick.AddListener(() => { OnClickBuyButtonAtIndex(index); });
                 }
             }
 
             shopItems.Add(item);
 
-            allTY += (item.transform as RectTransform).rect.height;
+            offsetY += (item.transform as RectTransform).rect.height;
         }
 
         content.offsetMax = Vector2.zero;
-        content.offsetMin = new Vector2(0, -allTY - 104);
+        content.offsetMin = new Vector2(0, -offsetY - 104);
 
         coinManager = gameObject.AddComponent<CoinManager>();
     }
