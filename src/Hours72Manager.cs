@@ -273,9 +273,9 @@ public class Hours72Manager : MonoBehaviour
         Vector3 startPos = new Vector3(280f, item.transform.localPosition.y - 100 + scrollRect.content.transform.localPosition.y + 555, 0);
         // Screen width scaled to a 1920-high reference. For 1080x1920 it is 1080, then 1080 * 0.5
         // - 92 = 448, so coins fly to (-448, 890).
-        float ratio = Screen.width * 1920f / Screen.height;
-        ratio = ratio * 0.5f - 92;
-        WindowManager.Instance.ShowCoinEffect(startPos, new Vector3(-ratio, 890, 0), () =>
+        float width = Screen.width * 1920f / Screen.height;
+        width = width * 0.5f - 92;
+        WindowManager.Instance.ShowCoinEffect(startPos, new Vector3(-width, 890, 0), () =>
         {
             // The header coin count refreshes only when the effect finishes, and only while the
             // play header is shown.
