@@ -28,7 +28,7 @@ public class Hours72DataManager : MonoBehaviour
     {
         LoadData("hours72level");
 
-        var gameSaved = SingletonBehaviour<GameManager>.Instance.gameSaved;
+        var gameSaved = GameManager.Instance.gameSaved;
         if (gameSaved.hours72LevelClaim == null)
             gameSaved.hours72LevelClaim = new int[hourLevelDatas.Count];
         else
@@ -51,7 +51,7 @@ public class Hours72DataManager : MonoBehaviour
     {
         LoadData("hours72shop");
 
-        GameSave gameSaved = SingletonBehaviour<GameManager>.Instance.gameSaved;
+        GameSave gameSaved = GameManager.Instance.gameSaved;
         if (gameSaved.hours72CoinClaim == null)
             gameSaved.hours72CoinClaim = new int[hourShopDatas.Count];
         else
@@ -104,7 +104,7 @@ public class Hours72DataManager : MonoBehaviour
 
     public bool CheckHours72Level()
     {
-        GameSave gameSaved = SingletonBehaviour<GameManager>.Instance.gameSaved;
+        GameSave gameSaved = GameManager.Instance.gameSaved;
         int count = gameSaved.hours72FinishLevelCount;
         for (int i = 0; i < hourLevelDatas.Count; i++)
         {
@@ -123,7 +123,7 @@ public class Hours72DataManager : MonoBehaviour
 
     public bool CheckHours72Shop()
     {
-        GameSave gameSaved = SingletonBehaviour<GameManager>.Instance.gameSaved;
+        GameSave gameSaved = GameManager.Instance.gameSaved;
         // totalPay is scaled down by 10000 before comparing it to demand. For example, 60000
         // becomes 6.0.
         var totalPay = SingletonBehaviour<GameManager>.Instance.gameSaved.totalPay / 10000.0f;
