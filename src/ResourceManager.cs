@@ -18,7 +18,7 @@ public class ResourceManager : MonoBehaviour
 
 	public void SetSkinPath()
 	{
-		resPath = "Skin" + SingletonBehaviour<GameManager>.Instance.gameSaved.skinId.ToString () + "/";
+		resPath = "Skin" + GameManager.Instance.gameSaved.skinId.ToString () + "/";
 	}
 
 	public Sprite GetCommonSprite(string name)
@@ -33,7 +33,7 @@ public class ResourceManager : MonoBehaviour
 	/// </summary>
 	public Sprite GetSprite(string name,int skinId = 1001)
 	{
-		resPath = "Skin" + SingletonBehaviour<GameManager>.Instance.gameSaved.skinId.ToString () + "/";
+		resPath = "Skin" + GameManager.Instance.gameSaved.skinId.ToString () + "/";
 		if(skinId != 1001)
 		{
 			resPath = "Skin" + skinId + "/";
@@ -57,9 +57,9 @@ public class ResourceManager : MonoBehaviour
 			if (image != null && image.sprite != null) {
 				DebugManager.DebugLog (ClassName.ResourceManager, image.name);
 				// The lookup is by sprite name, so skin assets must keep the common names.
-				Sprite n = GetSprite (image.sprite.name);
-				if (n != null) {
-					image.sprite = n;
+				Sprite sprite = GetSprite (image.sprite.name);
+				if (sprite != null) {
+					image.sprite = sprite;
 				}
 			}
 			if (child.childCount > 0) {
