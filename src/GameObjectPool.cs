@@ -46,7 +46,7 @@ public class GameObjectPool {
     #region method
     private Poolable CreateObject() {
 //        clone object
-        GameObject obj = GameObject.Instantiate (_prefab) as GameObject;
+        GameObject obj = GameObject.Instantiate (_prefab);
         // Instantiate appends "(Clone)" to the name, so the prefab's name is restored.
         obj.name = _prefab.name;
 
