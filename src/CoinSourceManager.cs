@@ -89,7 +89,7 @@ public class CoinSourceManager : MonoBehaviour
                     WindowManager.Instance.CloseImmediately(WindowName.coinSource);
                     if (LoginManager.Instance != null && LoginManager.Instance.gameObject.activeSelf)
                     {
-                        SingletonBehaviour<ViewTransition>.Instance.ForwardTo(LoginManager.Instance.transform as RectTransform);
+                        ViewTransition.Instance.ForwardTo(LoginManager.Instance.transform as RectTransform);
                         DailyChallengeManager.Instance.OpenWindow(DailyName.daily);
                     }
                     else

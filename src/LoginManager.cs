@@ -69,7 +69,7 @@ public class LoginManager : MonoBehaviour
         playManager.levelData = NextLevel();
         CutscenesManager.Instance.ShowCurtain(() =>
         {
-            SingletonBehaviour<ViewTransition>.Instance.ForwardTo(playManager.transform as RectTransform);
+            ViewTransition.Instance.ForwardTo(playManager.transform as RectTransform);
         });
     }
 
