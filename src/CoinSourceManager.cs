@@ -38,16 +38,16 @@ public class CoinSourceManager : MonoBehaviour
         string key = "sign_saved_data_key";
         if(PlayerPrefs.HasKey(key)){
             string json = PlayerPrefs.GetString(key);
-            SignDataSave serverData = JsonMapper.ToObject<SignDataSave>(json);
+            SignDataSave signData = JsonMapper.ToObject<SignDataSave>(json);
             // Day zero is treated as day one so the index into signInfo never becomes -1.
-            int todayIndex = TimeFunc.GetSubtractDays(dateToday.Subtract(serverData.startTime));
+            int todayIndex = TimeFunc.GetSubtractDays(dateToday.Subtract(signData.startTime));
 
             todayIndex = (todayIndex == 0) ? 1 : todayIndex;
-            Debug.Log("todayIndex: " + todayIndex + ", totalSignDays: " + serverData.totalSignDays + " ,data: " + json);
+            Debug.Log("todayIndex: " + todayIndex + ", totalSignDays: " + signData.totalSignDays + " ,data: " + json);
             // A red dot shows when today is not signed or the day index is past the signed-day
             // total, meaning a missed day can still be made up.
             // Past the saved cycle's last day a new cycle waits to be signed.
-            if(todayIndex > serverData.signInfo.Length || serverData.signInfo[todayIndex - 1] != 1 || (todayIndex  > serverData.totalSignDays)){
+            if(todayIndex > signData.signInfo.Length || signData.signInfo[todayIndex - 1] != 1 || (todayIndex  > signData.totalSignDays)){
                 Debug.Log("未签到或者存在补签，显示红点。");
                 transform.Find("ButtonDailyGift/ImageRed").gameObject.SetActive(true);
             }
