@@ -67,7 +67,7 @@ public class BoxManager : MonoBehaviour
             // Converts screen width to a 1920-high canvas so the coins fly to the top-left coin
             // counter, 92 units in from the edge; for example 1080x1920 gives width 1080 and a
             // target x of -448.
-            float width = ((float)Screen.width) / ((float)Screen.height) * 1920f;
+            float width = (float)Screen.width / Screen.height * 1920f;
             float editorWidth = width * 0.5f - 92;
             WindowManager.Instance.ShowCoinEffect(new Vector3(0f, 0f, 0f), new Vector3(-editorWidth, 890f, 0f), () =>
             {
@@ -114,7 +114,7 @@ public class BoxManager : MonoBehaviour
                 UMengAnalyticesManager.Instance.Bonus(coinNumber, 8);
                 GameManager.Instance.Save();
                 if(PlayHeaderManager.Instance != null && WindowManager.Instance != null){
-                    float width = ((float)Screen.width) / ((float)Screen.height) * 1920f;
+                    float width = (float)Screen.width / Screen.height * 1920f;
                     float editorWidth = width * 0.5f - 92;
                     WindowManager.Instance.ShowCoinEffect(new Vector3(0f, 0f, 0f), new Vector3(-editorWidth, 890f, 0f), () =>
                     {
