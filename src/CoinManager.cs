@@ -15,7 +15,7 @@ public class CoinManager : MonoBehaviour
     {
         string path = "Prefabs/CoinAdd";
         GameObject coinAddPrefab = Resources.Load(path) as GameObject;
-        GameObject coinAddObj = Instantiate(coinAddPrefab, transform) as GameObject;
+        GameObject coinAddObj = Instantiate(coinAddPrefab, transform);
         coinAddObj.transform.localScale = Vector3.one;
 
         (coinAddObj.transform as RectTransform).SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 0, 0);
