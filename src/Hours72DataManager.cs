@@ -123,7 +123,7 @@ public class Hours72DataManager : MonoBehaviour
 
     public bool CheckHours72Shop()
     {
-        GameSave gameSaved = GameManager.Instance.gameSaved;
+        GameSave gameSaved = SingletonBehaviour<GameManager>.Instance.gameSaved;
         // totalPay is scaled down by 10000 before comparing it to demand. For example, 60000
         // becomes 6.0.
         var totalPay = SingletonBehaviour<GameManager>.Instance.gameSaved.totalPay / 10000.0f;

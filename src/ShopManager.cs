@@ -47,7 +47,7 @@ public class ShopManager : MonoBehaviour, IStoreListener
             item.transform.localScale = Vector3.one;
             item.name = "product" + i;
             item.data = shopData;
-            int index = i;
+            int goodsId = i;
 
             if (i < 2)
             {
@@ -84,7 +84,7 @@ public class ShopManager : MonoBehaviour, IStoreListener
                 }
                 else
                 {
-                    item.recommendBuyButton.onClick.AddListener(() => { OnClickBuyButtonAtIndex(index); });
+                    item.recommendBuyButton.onClick.AddListener(() => { OnClickBuyButtonAtIndex(goodsId); });
                 }
             }
             else if (i >= 2 && i < 6)
@@ -127,7 +127,7 @@ public class ShopManager : MonoBehaviour, IStoreListener
                 }
                 else
                 {
-                    item.discountBuyBtn.onClick.AddListener(() => { OnClickBuyButtonAtIndex(index); });
+                    item.discountBuyBtn.onClick.AddListener(() => { OnClickBuyButtonAtIndex(goodsId); });
                 }
 
                 if (i == 5)
@@ -186,7 +186,7 @@ public class ShopManager : MonoBehaviour, IStoreListener
                 }
                 else
                 {
-                    item.buyButton.onClick.AddListener(() => { OnClickBuyButtonAtIndex(index); });
+                    item.buyButton.onClick.AddListener(() => { OnClickBuyButtonAtIndex(goodsId); });
                 }
             }
 
